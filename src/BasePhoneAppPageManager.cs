@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace WELVAZA
+{
+    public class BasePhoneAppPageManager : MonoBehaviour
+    {
+        public PhoneAppPage Page;
+    }
+}

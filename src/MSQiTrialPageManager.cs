@@ -1,0 +1,9 @@
+namespace WELVAZA
+{
+    /// <summary>
+    /// Uses only the base page behaviour for this task.
+    /// </summary>
+    public class MSQiTrialPageManager : BaseTrialPageManager
+    {
+    }
+}

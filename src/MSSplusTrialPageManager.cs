@@ -1,0 +1,10 @@
+namespace WELVAZA
+{
+    /// <summary>
+    /// Uses BaseTrialPageManager unchanged.
+    /// </summary>
+    public class MSSplusTrialPageManager : BaseTrialPageManager
+    {
+        
+    }
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace WELVAZA
+{
+    /// <summary>
+    /// Answer button that shows its item as text.
+    /// </summary>
+    public class UnitsFormulaRecognitionItemButton : MonoBehaviour, IItemButton
+    {
+        [SerializeField]
+        protected TrialItem _item;
+        protected Trial _trial;
+
+        GameObject IItemButton.gameObject => this.gameObject;
+        Transform IItemButton.transform => this.transform;
+        public TMPro.TextMeshProUGUI TextElement;
+        public TrialItem Item => _item;
+
+        public GameEvent AnswerInputEvent;
+
+        public Button Button;
+
+        public virtual void Init(TrialItem item, Trial trial)
+        {
+            _item = item;
+            _trial = trial;
+            TextElement.text = item.Content;
+        }
+
+        // Event function that is triggered via button script on the prefab
+        public void OnClick()
+        {
+            AnswerInputEvent.Raise(_trial, _item);
+        }
+
+        public void Disable()
+        {
+            Button.enabled = false;
+        }
+
+        public void Enable()
+        {
+            Button.enabled = true;
+        }
+    }
+}
