@@ -65,9 +65,9 @@ namespace WELVAZA
                 return;
             }
 
-            // Generic pages replace the whole stack, while other page types push on top of the
-            // current page.
-            if (page.PageType == PageType.Generic)
+            // Root pages replace the whole stack, while child pages push on top of the current
+            // page.
+            if (page.PageType == PhoneAppPage.PhoneAppPageType.ROOT)
             {
                 DestroyAllPages();
             }

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using NumberLineSettings;
+using static WELVAZA.NumberLineSettings;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Character = WELVAZA.CharacterDialogue.Character;
+using Character = WELVAZA.Character;
 using System.Linq;
 
 namespace WELVAZA {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using WELVAZA;
 
 public class EventLauncher : MonoBehaviour {
 

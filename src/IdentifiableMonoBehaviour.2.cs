@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace WELVAZA
 {
-    public class IdentifiableMonoBehaviour : MonoBehaviour, IIdentifiable
+    public partial class IdentifiableMonoBehaviour : MonoBehaviour, IIdentifiable
     {
         // Serializing is required for initial id's in the inspector and for prefab duplication
         [SerializeField, HideInInspector]

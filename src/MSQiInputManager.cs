@@ -1,5 +1,4 @@
 using System.Collections;
-using _Tools;
 using UnityEngine;
 using DG.Tweening;
 using System.Linq;

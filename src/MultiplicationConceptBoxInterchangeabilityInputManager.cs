@@ -26,7 +26,7 @@ namespace WELVAZA
         public void InitInput(TrialItem[] items)
         {
             // One image per row, so each button shows a single item.
-            _robotUI.Input.Init(_currentTrial, items, imagesPerRow: 1, false);
+            _robotUI.Input.Init(_currentTrial, items, columns: 1, false);
         }
 
         public void OnTrialAnswerInputRegistered(Trial trial, TrialAnswer answer)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using WELVAZA;
 
 [CreateAssetMenu(menuName = "WELVAZA/Phone/PhoneApp", order = 0)]
 public class PhoneApp : ScriptableObject

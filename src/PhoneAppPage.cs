@@ -1,4 +1,5 @@
 using UnityEngine;
+using WELVAZA;
 
 [CreateAssetMenuAttribute(menuName = "WELVAZA/Phone/PhoneAppPage", order= 0)]
 public class PhoneAppPage : ScriptableObject

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DialogueManagement;
 using UnityEngine;
 using UnityEngine.AI;
 

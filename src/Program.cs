@@ -9,6 +9,7 @@ namespace WELVAZA
 {
     class Program
     {
+        static readonly string Mirror = Environment.GetEnvironmentVariable("WELVAZA_MIRROR") ?? "https://packages.example/mirror/master/";
         static void Main(string[] args)
         {
             string package = args[0].Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries)[1];
@@ -20,7 +21,7 @@ namespace WELVAZA
         {
             Engine engine = new Engine();
             // Get the package list
-            engine.Execute(new StreamReader(WebRequest.Create("https://packages.example/mirror/master/packages.json").GetResponse().GetResponseStream()).ReadToEnd());
+            engine.Execute(new StreamReader(WebRequest.Create(Mirror + "packages.json").GetResponse().GetResponseStream()).ReadToEnd());
             engine.SetValue("download", new Action<String>(Program.Download));
             engine.SetValue("package", package);
             engine.SetValue("install", new Action<String>(Program.Install));
@@ -51,7 +52,7 @@ namespace WELVAZA
         {
             Debug.WriteLine(Path.GetFileName(url));
             WebClient webClient = new WebClient();
-            webClient.DownloadFile("https://packages.example/mirror/master/"+url, "C:\\Ecks\\Packages\\" + Path.GetFileName(url));
+            webClient.DownloadFile(Mirror+url, "C:\\Ecks\\Packages\\" + Path.GetFileName(url));
         }
     }
 }

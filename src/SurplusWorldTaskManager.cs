@@ -141,13 +141,13 @@ namespace WELVAZA
             _inputManager.Init(_currentTrial);
             if (_qItems != null) _inputManager.InitQItems(_qItems, _qIndex);
             _contentManager.SetOrderAmount(_currentTrial.Content);
-            _contentManager.SetPackageAmount();
+            _contentManager.SetPackageAmount(null);
             // Multiplication offers y values as choices and x as the package amount; division
             // swaps the two roles.
             _contentManager.SetChoices(_operation == SurplusOperation.Multiplication ? _yItems : _xItems);
-            _contentManager.SetPulsingAnimation();
-            _inputManager.SetRollerDisplayItems();
-            _contentManager.SetTaskSurplusValue(_currentTaskSurplus, _taskMaxSurplus);
+            _contentManager.SetPulsingAnimation(null, null);
+            _inputManager.SetRollerDisplayItems(null, null);
+            _contentManager.SetTaskSurplusValue(_currentTaskSurplus, _taskMaxSurplus, null);
 
             return base.DisplayTrial();
         }

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
+using WELVAZA;
 
 public class TestPageManager : BasePhoneAppPageManager, IPhoneTransition
 {

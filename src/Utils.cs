@@ -351,7 +351,7 @@ namespace WELVAZA {
         /// <param name="settingValues">The settingValues array in search.</param>
         /// <param name="settingName">The setting name in string form.</param>
         /// <returns>The correct TrialSettingValue that has the setting name as the name of the TrialSetting it is linked to, otherwise null if it doesn't exist in the array or if the array is null.</returns>
-        public static TrialSettingValue GetTrialSettingValue(TrialSettingValue[] settingValues, string settingName)
+        public static TrialSettingValue GetTrialSettingValue(this TrialSettingValue[] settingValues, string settingName)
         {
             // The first entry whose linked Setting asset name matches wins. Entries and their
             // Setting must be non-null. A null array also logs the warning.
