@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using static WELVAZA.Host.Build;
@@ -12,20 +15,49 @@ namespace WELVAZA.Host
     {
         public static SceneManagementSystem Scenes;
         public static SceneDefinition Splash, MainMenu;
+        public static GameSettings Settings;
+        static Dictionary<string, GameEvent> events;
+        static Dictionary<string, GameEventParameterType> parameterTypes;
 
         /// <summary>Makes the assets anew and registers the scene builders (a fresh player).</summary>
         public static void Setup()
         {
             Player.Reset();
+            events = new Dictionary<string, GameEvent>();
+            parameterTypes = new Dictionary<string, GameEventParameterType>();
             Splash = Scene("SplashScreen");
             MainMenu = Scene("MainMenu");
             Scenes = Asset<SceneManagementSystem>("SceneManagementSystem", s => s.Scenes = new[] { Splash, MainMenu });
+            Settings = Asset<GameSettings>("GameSettings", s =>
+                s.ApiUrl = Environment.GetEnvironmentVariable("WELVAZA_API_URL") ?? "http://127.0.0.1:5080");
+            Resources.Register("GameSettingsSelector", Asset<GameSettingsSelector>("GameSettingsSelector", s => s.SelectedGameSettings = Settings));
+            Resources.Register("CollectionChanged", Event("CollectionChanged"));
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);
         }
 
         static SceneDefinition Scene(string name) =>
             Asset<SceneDefinition>(name, d => { d.Name = name; d.Path = $"Assets/Scenes/{name}.unity"; });
+
+        /// <summary>
+        /// The event asset of that name, made once: its parameter types (asset names such as
+        /// "String" or "Trial") give the event type that its listeners take.
+        /// </summary>
+        public static GameEvent Event(string name, params string[] parameters)
+        {
+            if (events.TryGetValue(name, out GameEvent e)) return e;
+            return events[name] = Asset<GameEvent>(name, a => a.Parameters = parameters
+                .Select(p => parameterTypes.TryGetValue(p, out var t) ? t : parameterTypes[p] = Asset<GameEventParameterType>(p))
+                .ToArray());
+        }
+
+        /// <summary>The object that every scene holds: the saved data and the current player's game.</summary>
+        static PersistentDataManager PersistentData()
+        {
+            var g = Obj("PersistentDataManager");
+            g.AddComponent<PlayerGameDataManager>();
+            return g.AddComponent<PersistentDataManager>();
+        }
 
         /// <summary>The slanted-colours transition that covers the screen between scenes.</summary>
         static SlantedColorsScreenTransition Transition(Transform parent)

@@ -8,6 +8,7 @@ namespace WELVAZA.Host
     {
         static void BuildSplash()
         {
+            PersistentData();
             var canvas = Obj<Canvas>("Canvas").transform;
             var transition = Transition(canvas);
             var logos = new[] { Image("Logo1", canvas), Image("Logo2", canvas) };

@@ -86,6 +86,8 @@ namespace UnityEngine.StandIn
             if (!g.activeInHierarchy) return;
             CanvasGroup group = g.GetComponent<CanvasGroup>();
             if (group && group.enabled && group.alpha <= 0f) return;
+            Vector3 scale = g.transform.localScale;
+            if (scale.x == 0f || scale.y == 0f) return;
             var shown = new List<string>();
             foreach (Component c in g.components)
             {
