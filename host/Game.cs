@@ -14,7 +14,7 @@ namespace WELVAZA.Host
     public static partial class Game
     {
         public static SceneManagementSystem Scenes;
-        public static SceneDefinition Splash, MainMenu;
+        public static SceneDefinition Splash, MainMenu, StartCinematic, GameScene;
         public static GameSettings Settings;
         static Dictionary<string, GameEvent> events;
         static Dictionary<string, GameEventParameterType> parameterTypes;
@@ -27,13 +27,17 @@ namespace WELVAZA.Host
             parameterTypes = new Dictionary<string, GameEventParameterType>();
             Splash = Scene("SplashScreen");
             MainMenu = Scene("MainMenu");
-            Scenes = Asset<SceneManagementSystem>("SceneManagementSystem", s => s.Scenes = new[] { Splash, MainMenu });
+            StartCinematic = Scene("StartCinematic");
+            GameScene = Scene("Game");
+            Scenes = Asset<SceneManagementSystem>("SceneManagementSystem", s => s.Scenes = new[] { Splash, MainMenu, StartCinematic, GameScene });
             Settings = Asset<GameSettings>("GameSettings", s =>
                 s.ApiUrl = Environment.GetEnvironmentVariable("WELVAZA_API_URL") ?? "http://127.0.0.1:5080");
             Resources.Register("GameSettingsSelector", Asset<GameSettingsSelector>("GameSettingsSelector", s => s.SelectedGameSettings = Settings));
             Resources.Register("CollectionChanged", Event("CollectionChanged"));
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);
+            Player.RegisterScene(StartCinematic.Path, BuildStartCinematic);
+            Player.RegisterScene(GameScene.Path, BuildGame);
         }
 
         static SceneDefinition Scene(string name) =>
