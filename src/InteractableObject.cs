@@ -9,7 +9,7 @@ namespace WELVAZA
     /// </summary>
     public class InteractableObject : MonoBehaviour
     {
-        public TaskSystem TaskSystem;
+        public ActionEnergy TaskSystem;
         public GameObject InteractionButton;
         private bool _playerInRange;
         public GameObject DropItem;
@@ -39,9 +39,9 @@ namespace WELVAZA
         /// </summary>
         public void Interact()
         {
-            if(TaskSystem.CurrentEnergyAmount >= InteractionEnergyCost)
+            if(TaskSystem.CurrentEnergy >= InteractionEnergyCost)
             {
-                TaskSystem.CurrentEnergyAmount -= InteractionEnergyCost;
+                TaskSystem.CurrentEnergy -= InteractionEnergyCost;
                 Instantiate(DropItem, transform.position, transform.rotation);
                 Destroy(gameObject);
             }
