@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -68,6 +69,15 @@ namespace WELVAZA.Host
             a.name = name;
             set?.Invoke(a);
             return a;
+        }
+
+        /// <summary>A private serialized field (of the object's class or a base class) set as the inspector would.</summary>
+        public static T SetField<T>(this T obj, string field, object value)
+        {
+            FieldInfo f = null;
+            for (Type t = obj.GetType(); f == null; t = t.BaseType) f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            f.SetValue(obj, value);
+            return obj;
         }
 
         /// <summary>A GameEventListener on the object for that event, wired as the inspector would.</summary>

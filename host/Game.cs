@@ -34,6 +34,7 @@ namespace WELVAZA.Host
                 s.ApiUrl = Environment.GetEnvironmentVariable("WELVAZA_API_URL") ?? "http://127.0.0.1:5080");
             Resources.Register("GameSettingsSelector", Asset<GameSettingsSelector>("GameSettingsSelector", s => s.SelectedGameSettings = Settings));
             Resources.Register("CollectionChanged", Event("CollectionChanged"));
+            SetupSaves();
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);
             Player.RegisterScene(StartCinematic.Path, BuildStartCinematic);

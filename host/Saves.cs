@@ -1,0 +1,34 @@
+using static WELVAZA.Host.Build;
+
+namespace WELVAZA.Host
+{
+    /// <summary>
+    /// The plainest data that saving and loading need: an item database with one experience item,
+    /// two save templates (a new player, and one who has played: 1 experience) and an empty level
+    /// save for the game scene.
+    /// </summary>
+    public static partial class Game
+    {
+        public static ResourceItem Experience;
+
+        static void SetupSaves()
+        {
+            Experience = Asset<ResourceItem>("Kokemus", i => i.DisplayName = "Kokemus").SetField("_id", "experience");
+            Settings.ItemDatabase = Asset<ItemDatabase>("ItemDatabase", d => d.ResourceItems = new[] { Experience });
+            Settings.GameSaveTemplates = new[] { SaveTemplate("Uusi pelaaja", 0), SaveTemplate("Kokenut pelaaja", 1) };
+            Settings.LevelSaveTemplates = new[] { Asset<PlayerLevelSave>(GameScene.Name, s => s.Init(GameScene.Name)) };
+        }
+
+        static PlayerGameSave SaveTemplate(string name, int experience) => Asset<PlayerGameSave>(name, s =>
+        {
+            s.Inventory = Asset<ResourceCollection>("Inventory");
+            s.Energy = Asset<ActionEnergy>("Energy", e => e.CurrentEnergy = e.MaxEnergy = 100);
+            s.Currencies = Asset<ResourceCollection>("Currencies");
+            s.ExperienceLevels = Asset<ResourceCollection>("ExperienceLevels", c => c.ItemValues.Add(new ResourceItemValue(Experience, experience)));
+            s.PhoneShop = Asset<ResourceCollection>("PhoneShop");
+            s.CraftingRecipes = Asset<PermanentCollectableCollection>("CraftingRecipes");
+            s.Upgrades = Asset<PermanentCollectableCollection>("Upgrades");
+            s.Quests = Asset<QuestCollection>("Quests");
+        });
+    }
+}
