@@ -21,11 +21,5 @@ namespace WELVAZA.Host
                 m.Logos = logos;
             });
         }
-
-        static void BuildMainMenu()
-        {
-            var canvas = Obj<Canvas>("Canvas").transform;
-            Text("Title", canvas, "WELVAZA");
-        }
     }
 }

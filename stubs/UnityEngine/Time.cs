@@ -70,7 +70,8 @@ namespace UnityEngine
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string version { get; set; } = "1.0.0";
         public static string productName => "WELVAZA";
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        /// <summary>A Windows desktop build: the game's version check knows only Windows, Mac, Android and iOS.</summary>
+        public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static bool isMobilePlatform => false;
