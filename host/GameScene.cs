@@ -8,6 +8,7 @@ namespace WELVAZA.Host
         static void BuildGame()
         {
             PersistentData();
+            SettingsPage();
         }
     }
 }
