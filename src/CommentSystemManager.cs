@@ -64,8 +64,7 @@ namespace WELVAZA
                         
             List<CommentDatabase.CommentDatabaseObject> potentialComments = new List<CommentDatabase.CommentDatabaseObject>();
             
-            // Walks every entry regardless of the event it is tied to. Conditions get the
-            // four-object overload, not the TrialPerformance one.
+            // Walks every entry regardless of the event it is tied to.
             foreach (var comment in CommentDatabase.Comments)
             {
                 if (comment.Condition == null)

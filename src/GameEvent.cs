@@ -69,6 +69,11 @@ namespace WELVAZA
                     parameter4
                 );
             }
+
+            for (int i = dynamicListeners.Count - 1; i >= 0; i--)
+            {
+                dynamicListeners[i].Response?.Invoke(this, parameter1, parameter2, parameter3, parameter4);
+            }
         }
 
         /// <summary>
