@@ -1,5 +1,6 @@
 // Stand-in for the input devices and the screen: the player reads one command a line (wait, click,
-// type, choose, input, screen, quit) and prints what it is asked to show.
+// type, choose, input, screen, quit) and prints what it is asked to show. `click` takes an object's
+// name or path, or else the label a button shows.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -47,11 +48,16 @@ namespace UnityEngine.StandIn
 
         static void Click(string name)
         {
-            Button button = FindActive<Button>(name);
+            Button button = FindActive<Button>(name) ?? Labelled(name);
             if (!button) { Out.WriteLine($"no active button '{name}'"); return; }
             if (!button.IsInteractable()) { Out.WriteLine($"button '{name}' is not interactable"); return; }
             button.OnPointerClick(new EventSystems.PointerEventData(null));
         }
+
+        /// <summary>The first active, enabled button whose own or child text reads that label (the user clicks what they read).</summary>
+        static Button Labelled(string label) =>
+            Roots().SelectMany(r => r.Walk(false)).Select(g => g.GetComponent<Button>())
+                .FirstOrDefault(b => b && b.enabled && b.GetComponentsInChildren<TMP_Text>().Any(t => t.enabled && t.text == label));
 
         static void Type(string name, string text)
         {

@@ -37,7 +37,8 @@ namespace UnityEngine.StandIn
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return Serializable(t.GetElementType());
-            if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
+            if (t.IsGenericType) return typeof(UnityEventBase).IsAssignableFrom(t)
+                || t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
             return !t.IsAbstract && !t.IsInterface && (t.IsSerializable || t.Assembly == stubs && t.IsValueType);
         }
 
