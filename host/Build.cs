@@ -46,9 +46,13 @@ namespace WELVAZA.Host
 
         public static Image Image(string name, Transform parent) => Obj<Image>(name, parent);
 
-        public static Button Button(string name, Transform parent, string label = null, UnityAction onClick = null)
+        public static Button Button(string name, Transform parent, string label = null, UnityAction onClick = null) =>
+            Button(Obj(name, parent), label, onClick);
+
+        /// <summary>Makes the object (a prefab root too) a button with an image and an optional label.</summary>
+        public static Button Button(GameObject g, string label = null, UnityAction onClick = null)
         {
-            var b = Obj<Button>(name, parent);
+            var b = g.AddComponent<Button>();
             b.targetGraphic = b.gameObject.AddComponent<Image>();
             if (label != null) Text("Label", b.transform, label);
             if (onClick != null) b.onClick.AddListener(onClick);
@@ -69,6 +73,21 @@ namespace WELVAZA.Host
             set?.Invoke(a);
             return a;
         }
+
+        /// <summary>Sets a serialized field the code keeps private or protected, as the inspector would.</summary>
+        public static T Set<T>(this T target, string field, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(target, value); return target; }
+            }
+            throw new ArgumentException($"{target.GetType().Name} has no field {field}");
+        }
+
+        /// <summary>An identifiable asset with the fixed id that its asset file would hold (its name).</summary>
+        public static T Identified<T>(string name, Action<T> set = null) where T : WELVAZA.IdentifiableScriptableObject =>
+            Asset(name, set).Set("_id", name);
 
         /// <summary>A GameEventListener on the object for that event, wired as the inspector would.</summary>
         public static GameEventListener Listen(this GameObject g, GameEvent e, Action<GeneratedGameEventTypes> wire)

@@ -33,7 +33,8 @@ namespace WELVAZA.Host
             Settings = Asset<GameSettings>("GameSettings", s =>
                 s.ApiUrl = Environment.GetEnvironmentVariable("WELVAZA_API_URL") ?? "http://127.0.0.1:5080");
             Resources.Register("GameSettingsSelector", Asset<GameSettingsSelector>("GameSettingsSelector", s => s.SelectedGameSettings = Settings));
-            Resources.Register("CollectionChanged", Event("CollectionChanged"));
+            Resources.Register("CollectionChanged", Event("CollectionChanged", "String"));
+            SetupGameAssets();
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);
             Player.RegisterScene(StartCinematic.Path, BuildStartCinematic);
