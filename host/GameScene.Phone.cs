@@ -22,7 +22,7 @@ namespace WELVAZA.Host
         public static PhoneScale DefaultPhoneScale;
         public static PhoneApp HomeApp, TaskApp, PracticeApp, DeveloperApp, TestApp;
 
-        /// <summary>Adds an app to the phone and its listing (call it in Setup, before the game scene loads).</summary>
+        /// <summary>Adds an app to the phone and its listing (call it in Setup, after SetupGameAssets).</summary>
         public static void AddPhoneApp(PhoneApp app) => PhoneSystem.Apps = PhoneSystem.Apps.Append(app).ToArray();
 
         static void SetupPhoneApps()
