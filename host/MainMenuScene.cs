@@ -22,7 +22,7 @@ namespace WELVAZA.Host
             var menu = Obj<MainMenuManager>("MainMenuManager");
             net.SaveLoop = false;
             net.RequestErrorEvent = Event("RequestErrorEvent", "String", "String");
-            net.gameObject.AddComponent<ConsoleLogger>().SetField("_logToConsoleEvent", Event("LogToConsoleEvent", "String")).SetField("_logMessage", "{0}");
+            net.gameObject.AddComponent<ConsoleLogger>().Set("_logToConsoleEvent", Event("LogToConsoleEvent", "String")).Set("_logMessage", "{0}");
             var screens = new List<GameObject>();
             GameObject Screen(string name)
             {

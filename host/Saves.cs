@@ -13,13 +13,13 @@ namespace WELVAZA.Host
 
         static void SetupSaves()
         {
-            Experience = Asset<ResourceItem>("Kokemus", i => i.DisplayName = "Kokemus").SetField("_id", "experience");
+            Experience = Asset<ResourceItem>("Kokemus", i => i.DisplayName = "Kokemus").Set("_id", "experience");
             Settings.ItemDatabase = Asset<ItemDatabase>("ItemDatabase", d => d.ResourceItems = new[] { Experience });
-            Settings.GameSaveTemplates = new[] { SaveTemplate("Uusi pelaaja", 0), SaveTemplate("Kokenut pelaaja", 1) };
+            Settings.GameSaveTemplates = new[] { Template("Uusi pelaaja", 0), Template("Kokenut pelaaja", 1) };
             Settings.LevelSaveTemplates = new[] { Asset<PlayerLevelSave>(GameScene.Name, s => s.Init(GameScene.Name)) };
         }
 
-        static PlayerGameSave SaveTemplate(string name, int experience) => Asset<PlayerGameSave>(name, s =>
+        static PlayerGameSave Template(string name, int experience) => Asset<PlayerGameSave>(name, s =>
         {
             s.Inventory = Asset<ResourceCollection>("Inventory");
             s.Energy = Asset<ActionEnergy>("Energy", e => e.CurrentEnergy = e.MaxEnergy = 100);

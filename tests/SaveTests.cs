@@ -14,7 +14,7 @@ namespace WELVAZA.Tests
             CreatePlayer("Pekka", 1);
             var data = PersistentDataManager.Instance;
             data.AddNewTrialPerformance(new TrialPerformance { SaveableTrialData = new TrialPerformance.TrialData("Kertolasku", "3*4", "12"), FirstAnswerCorrect = true });
-            var state = new AdaptationNodeState(Build.Asset<AdaptationNode>("Solmu").SetField("_id", "solmu"));
+            var state = new AdaptationNodeState(Build.Asset<AdaptationNode>("Solmu").Set("_id", "solmu"));
             state.UpdateProgressValue(0.5f);
             data.AdaptationUpdated(new AdaptationNodeStateDictionary { ["solmu"] = state });
             Run("quit");
