@@ -5,10 +5,10 @@ namespace WELVAZA.Host
 {
     public static partial class Game
     {
-        /// <summary>The management UI's settings page: exit the game, or back to the main menu.</summary>
-        static ManagementUISettingsPage SettingsPage()
+        /// <summary>The management UI's settings page (its last tab): exit the game, or back to the main menu.</summary>
+        static ManagementUISettingsPage SettingsPage(Transform tabs)
         {
-            var page = Obj<ManagementUISettingsPage>("SettingsPage", Obj<Canvas>("SettingsCanvas").transform);
+            var page = Obj<ManagementUISettingsPage>("SettingsPage", tabs);
             page.SceneManagement = Scenes;
             page.MainMenuScene = MainMenu;
             Button("ExitGameButton", page.transform, "Lopeta peli", page.ExitGame);

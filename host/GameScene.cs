@@ -34,7 +34,7 @@ namespace WELVAZA.Host
             BuildComments(GameCanvas);
             BuildHud(GameCanvas);
             BuildDebugTools(GameCanvas);
-            SettingsPage();
+            BuildItems(GameCanvas);
         }
 
         /// <summary>The adaptation manager, the trial performance manager beside it and the reward.</summary>

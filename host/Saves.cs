@@ -13,7 +13,7 @@ namespace WELVAZA.Host
 
         static void SetupSaves()
         {
-            Experience = Asset<ResourceItem>("Kokemus", i => i.DisplayName = "Kokemus").Set("_id", "experience");
+            Experience = Asset<ResourceItem>("Experience", i => i.DisplayName = "Kokemus").Set("_id", "experience");
             Settings.ItemDatabase = Asset<ItemDatabase>("ItemDatabase", d => d.ResourceItems = new[] { Experience });
             Settings.GameSaveTemplates = new[] { Template("Uusi pelaaja", 0), Template("Kokenut pelaaja", 1) };
             Settings.LevelSaveTemplates = new[] { Asset<PlayerLevelSave>(GameScene.Name, s => s.Init(GameScene.Name)) };

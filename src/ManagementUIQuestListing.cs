@@ -195,7 +195,7 @@ namespace WELVAZA {
     /// OnTransitionCleared while _startingQuest stays true.
     /// </summary>
     public void StartQuest() {
-      QuestGiver questGiver = null;
+      QuestGiver questGiver = System.Array.Find(FindObjectsOfType<QuestGiver>(), g => g.Character == _selectedQuest?.Character);
 
       _startingQuest = true;
 
@@ -234,7 +234,7 @@ namespace WELVAZA {
       // Ignores transitions that were not started by this tab.
       if (!_startingQuest) return;
 
-      QuestGiver questGiver = null;
+      QuestGiver questGiver = System.Array.Find(FindObjectsOfType<QuestGiver>(), g => g.Character == _selectedQuest?.Character);
 
       if (questGiver == null) return;
 

@@ -255,6 +255,7 @@ namespace WELVAZA
             var transformation = itemValue.Item.HasTransformationSource(currency);
             if (transformation != null)
             {
+                if (!transformation.TransformationConditionsSatisfied()) { Log(transformation.GetTransformationConditionNotSatisfiedErrorMessage()); return; }
                 var currencyItems = _PlayerSaveManager?.CurrentPlayerSave?.Currencies?.ItemValues;
                 if (currencyItems == null) { return; }
 
@@ -295,6 +296,7 @@ namespace WELVAZA
             var transformation = itemValue.Item.HasTransformationTarget(currency);
             if (transformation != null)
             {
+                if (!transformation.TransformationConditionsSatisfied()) { Log(transformation.GetTransformationConditionNotSatisfiedErrorMessage()); return; }
                 var playerSave = _PlayerSaveManager.CurrentPlayerSave;
                 transformation.Transform(playerSave.Inventory, playerSave.Currencies);
                 Log(transformation.SourceItems[0].Item?.DisplayName, " myyty ", transformation.TargetItems[0].Amount.ToString(), " kolikolla.");
@@ -313,6 +315,7 @@ namespace WELVAZA
             var transformation = itemValue.Item.HasTransformationTargetType(typeof(PermanentCollectableItem));
             if (transformation != null)
             {
+                if (!transformation.TransformationConditionsSatisfied()) { Log(transformation.GetTransformationConditionNotSatisfiedErrorMessage()); return; }
                 var recipeValues = _PlayerSaveManager?.CurrentPlayerSave?.CraftingRecipes?.ItemValues;
                 if (recipeValues == null) { return; }
                 
@@ -422,6 +425,7 @@ namespace WELVAZA
             var transformation = itemValue.Item.HasTransformationTargetType(typeof(ResourceItem));
             if (transformation != null)
             {
+                if (!transformation.TransformationConditionsSatisfied()) { Log(transformation.GetTransformationConditionNotSatisfiedErrorMessage()); return; }
                 if (!HasRequiredLevel(transformation.RequiredRobotLevel))
                 {
                     Log($"REI-O on liian heikko! Tarvitset REI-O:lle tason {transformation.RequiredRobotLevel}.");

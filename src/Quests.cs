@@ -71,14 +71,12 @@ namespace WELVAZA
             }
         }
 
-        /// <summary>
-        /// Completion times are not loaded from the data, so the list starts empty after a load.
-        /// </summary>
         public QuestValue(QuestValueData questValueData, ItemDatabase itemDatabase)
         {
             _id = questValueData.Id;
             _quest = itemDatabase.GetQuest(questValueData.QuestId);
             Amount = questValueData.Amount;
+            CompletionDateTimes = questValueData.CompletionDateTimes;
         }
 
         public QuestValue(Quest quest, int amount = 1)

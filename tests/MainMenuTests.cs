@@ -118,9 +118,9 @@ namespace WELVAZA.Tests
             Load(Game.MainMenu);
             Run("wait 1", "click LogInBackButton");
             CreatePlayer("Kokenut", 1);
-            Run("click PlayerListItem(Clone)", "wait 3", "click MainMenuButton", "wait 1");
+            Run("click PlayerListItem(Clone)", "wait 3", "click SettingsTabButton", "wait 1", "click MainMenuButton", "wait 1");
             Assert.Equal(Game.MainMenu.Path, SceneManager.GetActiveScene().path);
-            Run("click LogInBackButton", "click PlayerListItem(Clone)", "wait 3", "click ExitGameButton", "wait 1");
+            Run("click LogInBackButton", "click PlayerListItem(Clone)", "wait 3", "click SettingsTabButton", "wait 1", "click ExitGameButton", "wait 1");
             Assert.True(Player.Quit);
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for the input devices and the screen: the player reads one command a line (wait, click,
 // type, choose, input, screen, quit) and prints what it is asked to show. `click` takes an object's
-// name or path, or else the label a button shows.
+// name or path, or else the label or picture a button shows.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -54,10 +54,14 @@ namespace UnityEngine.StandIn
             button.OnPointerClick(new EventSystems.PointerEventData(null));
         }
 
-        /// <summary>The first active, enabled button whose own or child text reads that label (the user clicks what they read).</summary>
+        /// <summary>
+        /// The first active, enabled button whose own or child text reads that label, or whose own or
+        /// child picture is named so (the user clicks what they read or see).
+        /// </summary>
         static Button Labelled(string label) =>
             Roots().SelectMany(r => r.Walk(false)).Select(g => g.GetComponent<Button>())
-                .FirstOrDefault(b => b && b.enabled && b.GetComponentsInChildren<TMP_Text>().Any(t => t.enabled && t.text == label));
+                .FirstOrDefault(b => b && b.enabled && (b.GetComponentsInChildren<TMP_Text>().Any(t => t.enabled && t.text == label)
+                    || b.GetComponentsInChildren<Image>().Any(i => i.enabled && i.sprite && i.sprite.name == label)));
 
         static void Type(string name, string text)
         {

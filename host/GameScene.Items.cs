@@ -1,0 +1,109 @@
+using System.Linq;
+using UnityEngine;
+using WELVAZA;
+using static WELVAZA.Host.Build;
+
+namespace WELVAZA.Host
+{
+    /// <summary>
+    /// Items and quests: the plainest item database additions (a level item, a crafting token, a
+    /// resource that is bought and sold, a recipe bought in the shop and learned, the tool it
+    /// crafts, one quest of one character), the save templates' level, currencies, shop and items,
+    /// and the game scene's item parts: HUD displays, the item-acquired indicator, the epic-moment
+    /// screen, the experience levels, the player's actions, the quests and their dialogue, the
+    /// phone apps (GameScene.Items.Apps.cs) and the management UI (GameScene.Management.cs).
+    /// </summary>
+    public static partial class Game
+    {
+        public static ResourceItem Level, CraftingToken, Metal, Tool, ToolScroll;
+        public static PermanentCollectableItem ToolRecipe;
+        public static Quest MetalQuest;
+        public static Character Vilma;
+        public static CharacterDialogue VilmaQuestDialogue, VilmaFlavorDialogue;
+        public static PlayerActionManager PlayerActions;
+        public static RobotExperienceLevelManager ExperienceLevels;
+        public static EpicMomentScreen EpicMoment;
+        public static QuestManager Quests;
+        public static DialogueSystemManager DialogueSystem;
+        public static CharacterDialogueManager CharacterDialogues;
+        /// <summary>Vilma in the world: quest giver, dialogue starter (a tap on her) and teleport spot.</summary>
+        public static GameObject VilmaObject;
+
+        /// <summary>Made once per Setup, after SetupGameAssets.</summary>
+        static void SetupItems()
+        {
+            Level = Asset<ResourceItem>("Level", i => i.DisplayName = "Taso").Set("_id", "level");
+            CraftingToken = Item("Valmistuspoletti");
+            Metal = Item("Metalli", "Kiiltävää metallia.");
+            Tool = Item("Työkalu", "Itse tehty työkalu.");
+            Tool.Rarity = Asset<ItemRarity>("Harvinainen", r => { r.RarityIndex = 1; r.DisplayName = "Harvinainen"; r.MainColor = Color.yellow; r.Colors = new[] { Color.yellow }; });
+            ToolScroll = Item("Työkaluohje", "Opettaa tekemään työkalun.");
+            ToolRecipe = Identified<PermanentCollectableItem>("Työkaluresepti", r => { r.DisplayName = "Työkalu"; r.FlavorText = "Kaksi metallia, yksi työkalu."; r.Icon = Icon("Työkaluresepti"); });
+            Metal.Transformations = new[] { Transformation((Coin, 10), (Metal, 1)), Transformation((Metal, 1), (Coin, 5)) };
+            ToolScroll.Transformations = new[] { Transformation((Coin, 20), (ToolScroll, 1)), Transformation((ToolScroll, 1), (ToolRecipe, 1)) };
+            ToolRecipe.Transformations = new[] { Transformation((Metal, 2), (Tool, 1)) };
+
+            Vilma = Identified<Character>("Vilma", c => { c.Name = "Vilma"; c.Flavor = "Vilma korjaa robotteja."; c.Icon = Icon("Vilma"); });
+            MetalQuest = Identified<Quest>("MetalliaVilmalle", q =>
+            {
+                q.DisplayName = "Metallia Vilmalle";
+                q.Flavor = "Vilma tarvitsee kaksi metallia robotin korjaamiseen.";
+                q.Character = Vilma;
+                q.Dialogue = "VilmanTehtava";
+                q.Priority = 1;
+                q.Transformations = new[] { Transformation((Metal, 2), (Coin, 30)) };
+            });
+            VilmaQuestDialogue = Asset<CharacterDialogue>("VilmanTehtava", d =>
+            {
+                d.Character = Vilma;
+                d.Type = CharacterDialogue.DialogueType.Quest;
+                d.Quest = MetalQuest;
+                d.Conditions = new CharacterDialogueCondition[] { Asset<CharacterDialogueQuestCondition>("TehtavaTekematta", c => c.Quest = MetalQuest) };
+            });
+            VilmaFlavorDialogue = Asset<CharacterDialogue>("VilmanJutustelu", d => { d.Character = Vilma; d.Type = CharacterDialogue.DialogueType.Flavor; d.DialogueNode = "VilmanJutustelu"; });
+
+            Items.ResourceItems = Items.ResourceItems.Concat(new[] { Level, CraftingToken, Metal, Tool, ToolScroll }).ToArray();
+            Items.PermanentCollectableItems = new[] { ToolRecipe };
+            Items.Quests = new[] { MetalQuest };
+            Settings.ItemTypes = new[] { ItemType("resource", "Materiaali"), ItemType("recipe", "Ohje"), ItemType("placeable", "Sisustus") };
+            Settings.ActionEnergySettings = Asset<ActionEnergySettings>("ActionEnergySettings");
+            Settings.RobotExperienceLevels = new[] { 10, 20, 30 };
+
+            // Every player starts at level 0 (no experience: the menu starts a new player with the
+            // cinematic) with the shop's goods; the one who has played holds coins, a crafting
+            // token and three metals.
+            foreach (PlayerGameSave save in Settings.GameSaveTemplates)
+            {
+                save.ExperienceLevels.ItemValues.Add(new ResourceItemValue(Level, 0));
+                save.PhoneShop.ItemValues.AddRange(new[] { new ResourceItemValue(Metal), new ResourceItemValue(ToolScroll) });
+            }
+            PlayerGameSave played = Settings.GameSaveTemplates[1];
+            played.Currencies.ItemValues.AddRange(new[] { new ResourceItemValue(Coin, 50), new ResourceItemValue(CraftingToken, 1) });
+            played.Inventory.ItemValues.Add(new ResourceItemValue(Metal, 3));
+
+            Coin.Icon = Icon("Kolikko");
+            SetupItemApps();
+        }
+
+        static ResourceItem Item(string name, string flavor = "") =>
+            Identified<ResourceItem>(name, i => { i.DisplayName = name; i.FlavorText = flavor; i.Icon = Icon(name); });
+
+        /// <summary>A blank placeholder picture, named after what it shows (the screen prints the name).</summary>
+        static Sprite Icon(string name)
+        {
+            var s = Sprite.Create(null, new Rect(0, 0, 100, 100), Vector2.zero);
+            s.name = name;
+            return s;
+        }
+
+        static ItemTransformation Transformation((BaseCollectionItem item, int amount) source, (BaseCollectionItem item, int amount) target) =>
+            Asset<ItemTransformation>($"{source.item.name}->{target.item.name}", t =>
+            {
+                t.SourceItems = new[] { new TransformationItemAmount { Item = source.item, Amount = source.amount } };
+                t.TargetItems = new[] { new TransformationItemAmount { Item = target.item, Amount = target.amount } };
+            });
+
+        static ResourceItemType ItemType(string name, string displayName) =>
+            new ResourceItemType { Name = name, DisplayName = displayName, DarkColor = Color.black, LightColor = Color.white };
+    }
+}
