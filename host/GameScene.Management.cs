@@ -28,7 +28,7 @@ namespace WELVAZA.Host
             Management.MainCurrency = Coin;
             Management.HideItemDetailEvent = Event("HideItemDetail");
             Management.ContentRoot = (RectTransform)Obj("ManagementContent", panel.transform).transform;
-            Management.Lid = (RectTransform)Image("ManagementLid", panel.transform).transform;
+            Management.Lid = (RectTransform)Obj("ManagementLid", panel.transform).transform;
             Management.Lid.localScale = new Vector3(1, 0, 1);
             Management.HideButton = Button("ManagementCloseButton", panel.transform, "Sulje", () => Management.Hide()).gameObject;
             Transform tabs = Management.ContentRoot;

@@ -16,10 +16,11 @@ namespace WELVAZA.Tests
     {
         protected WebApplication Server;
 
-        protected void StartGame()
+        /// <summary>A new player from the save template (the first, a new player, when none is given).</summary>
+        protected void StartGame(PlayerGameSave template = null)
         {
             Load(Game.GameScene);
-            PersistentDataManager.Instance.CreateNewPlayer("Testi", null, null);
+            PersistentDataManager.Instance.CreateNewPlayer("Testi", null, template);
             PersistentDataManager.Instance.SaveGame();
             Load(Game.GameScene);
             Run("wait 0.1");
