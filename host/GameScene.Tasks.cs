@@ -30,7 +30,7 @@ namespace WELVAZA.Host
         {
             Coin = Identified<ResourceItem>("Kolikko");
             Items = Settings.ItemDatabase;
-            Items.ResourceItems = new[] { Experience, Coin };
+            Items.ResourceItems = new[] { Experience, Level, Coin };
             SaveTemplate = Settings.GameSaveTemplates[0];
 
             ChoiceTrialPage = Asset<PhoneAppPage>("ChoiceTrialPage", p => p.RootPanelPrefab = ChoiceTrialPagePrefab(p));

@@ -35,6 +35,7 @@ namespace WELVAZA.Host
             BuildHud(GameCanvas);
             BuildDebugTools(GameCanvas);
             SettingsPage();
+            BuildWorldTasks(GameCanvas);
         }
 
         /// <summary>The adaptation manager, the trial performance manager beside it and the reward.</summary>
