@@ -36,6 +36,7 @@ namespace WELVAZA.Host
             Resources.Register("CollectionChanged", Event("CollectionChanged", "String"));
             SetupSaves();
             SetupGameAssets();
+            SetupTrialTypes();
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);
             Player.RegisterScene(StartCinematic.Path, BuildStartCinematic);

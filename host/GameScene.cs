@@ -33,6 +33,7 @@ namespace WELVAZA.Host
             BuildNetworking(GameCanvas);
             BuildComments(GameCanvas);
             BuildHud(GameCanvas);
+            BuildTrialTools();
             BuildDebugTools(GameCanvas);
             SettingsPage();
         }

@@ -107,14 +107,13 @@ namespace WELVAZA
                 }
 
                 // Every sub-trial is answered and ended with a default timestamp before the parent
-                // trial is answered and ended.
+                // trial is answered; its registered answer ends it (OnTrialAnswerRegistered).
                 foreach (Trial trialD in _trial.SubTrials)
                 {
                     _trialPerformance.OnTrialAnswer(trialD, default(System.DateTime));
                     _trialPerformance.OnTrialEnd(trialD, default(System.DateTime));
                 }
                 TrialAnswerEvent.Raise(_trial);
-                TrialEndEvent.Raise(_trial);
             }
         }
 

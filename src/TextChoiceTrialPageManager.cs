@@ -7,11 +7,10 @@ namespace WELVAZA
         private TrialTextContentManager textContent;
         private TrialChoiceInputManager choiceInput;
 
-        /// <summary>
-        /// Both fields must be assigned before DeInit or this throws before base teardown runs.
-        /// </summary>
         public override void DeInit()
         {
+            textContent = _content.GetComponent<TrialTextContentManager>();
+            choiceInput = _input.GetComponent<TrialChoiceInputManager>();
             textContent.DeInit();
             Destroy(textContent.gameObject);
             textContent = null;

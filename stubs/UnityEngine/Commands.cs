@@ -42,22 +42,28 @@ namespace UnityEngine.StandIn
             Frame();
         }
 
-        static T FindActive<T>(string path) where T : Component =>
-            Roots().SelectMany(r => r.Walk(false)).Where(g => Matches(g, path))
-                .Select(g => g.GetComponent<T>()).FirstOrDefault(c => c && (!(c is Behaviour b) || b.enabled));
+        static T FindActive<T>(string path) where T : Component => Actives<T>(path).FirstOrDefault();
 
+        static IEnumerable<T> Actives<T>(string path) where T : Component =>
+            Roots().SelectMany(r => r.Walk(false)).Where(g => Matches(g, path))
+                .Select(g => g.GetComponent<T>()).Where(c => c && (!(c is Behaviour b) || b.enabled));
+
+        /// <summary>`click NAME#N` takes the Nth of the buttons that share that name or label (answer buttons without text).</summary>
         static void Click(string name)
         {
-            Button button = FindActive<Button>(name) ?? Labelled(name);
+            string key = name;
+            int n = 1, hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out int k)) { key = name.Substring(0, hash); n = k; }
+            Button button = Actives<Button>(key).Skip(n - 1).FirstOrDefault() ?? Labelled(key).Skip(n - 1).FirstOrDefault();
             if (!button) { Out.WriteLine($"no active button '{name}'"); return; }
             if (!button.IsInteractable()) { Out.WriteLine($"button '{name}' is not interactable"); return; }
             button.OnPointerClick(new EventSystems.PointerEventData(null));
         }
 
-        /// <summary>The first active, enabled button whose own or child text reads that label (the user clicks what they read).</summary>
-        static Button Labelled(string label) =>
+        /// <summary>The active, enabled buttons whose own or child text reads that label (the user clicks what they read).</summary>
+        static IEnumerable<Button> Labelled(string label) =>
             Roots().SelectMany(r => r.Walk(false)).Select(g => g.GetComponent<Button>())
-                .FirstOrDefault(b => b && b.enabled && b.GetComponentsInChildren<TMP_Text>().Any(t => t.enabled && t.text == label));
+                .Where(b => b && b.enabled && b.GetComponentsInChildren<TMP_Text>().Any(t => t.enabled && t.text == label));
 
         static void Type(string name, string text)
         {
