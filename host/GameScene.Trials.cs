@@ -120,6 +120,7 @@ namespace WELVAZA.Host
                     m.gameObject.On(KeyPressed, m, "OnTrialAnswerInputButtonPressed");
                     m.gameObject.On(AnswerPressed, m, "OnTrialAnswerButtonPressed");
                 });
+            // The page and its content tell the number-pad sub-trial by its type's name.
             var solution = Asset<PhoneTrialType>("UnitsFormulaRecognitionInputSolutionTrialType");
             Serve("UnitsFormulaRecognition", type, "3 · 4", Choices(Item("3 · 4", "4", "4", "4"), "2 · 4", "3 · 3"), null, Setting("UseDiceStimulus", "true"))
                 .SubTrials = new[] { SubTrial("UnitsFormulaRecognition-a", "12", concat, solution) };
@@ -128,8 +129,8 @@ namespace WELVAZA.Host
                 ChoiceInput<WordedChoicePhoneTrialTypeInputManager>("WordedChoiceInput", ItemButton<WordedChoicePhoneTrialTypeItemButton>("WordedChoiceItemButton", ""), true));
             Serve("WordedChoicePhoneTrialType", type, "Pöydällä on kolme lautasta, joilla kullakin on neljä keksiä. Montako keksiä on yhteensä?", Choices(Item("12"), "7"));
 
-            var itemButton = ItemButton<ItemButton>("TextChoiceItemButton", "");
-            type = TrialType<TextChoiceTrialPageManager>("TextChoice", TextContent<TrialTextContentManager>("TextChoiceContent"), ChoiceInput<TrialChoiceInputManager>("TextChoiceInput", itemButton, false, false));
+            type = TrialType<TextChoiceTrialPageManager>("TextChoice", TextContent<TrialTextContentManager>("TextChoiceContent"),
+                ChoiceInput<TrialChoiceInputManager>("TextChoiceInput", ItemButton<ItemButton>("TextChoiceItemButton", ""), false, false));
             Serve("TextChoice", type, "4 • 2", Choices(Item("8"), "6"));
 
             DeveloperTrialService.Tasks = DeveloperTrialService.Tasks
