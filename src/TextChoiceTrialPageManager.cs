@@ -9,14 +9,8 @@ namespace WELVAZA
 
         public override void DeInit()
         {
-            textContent = _content.GetComponent<TrialTextContentManager>();
-            choiceInput = _input.GetComponent<TrialChoiceInputManager>();
-            textContent.DeInit();
-            Destroy(textContent.gameObject);
-            textContent = null;
-            choiceInput.DeInit();
-            Destroy(choiceInput.gameObject);
-            choiceInput = null;
+            // The base teardown de-inits and destroys the text content and the choice input once
+            // the hide transition has run; destroying them here first broke that teardown.
             base.DeInit();
         }
     }

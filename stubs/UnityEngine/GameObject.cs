@@ -29,7 +29,7 @@ namespace UnityEngine
             foreach (Type type in components) AddComponent(type);
         }
 
-        public Transform transform => (Transform)components[0];
+        public Transform transform { get { Alive(); return (Transform)components[0]; } }
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
@@ -58,6 +58,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            Alive();
             if (value == activeSelfValue) return;
             bool was = activeInHierarchy;
             activeSelfValue = value;
@@ -67,6 +68,12 @@ namespace UnityEngine
         }
 
         public bool CompareTag(string t) => tag == t;
+
+        static GameObject Alive(GameObject g)
+        {
+            g.Alive();
+            return g;
+        }
 
         void Attach(Component c)
         {
@@ -78,6 +85,7 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            Alive();
             if (type == typeof(Transform) || type == typeof(RectTransform)) return transform;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
@@ -90,10 +98,10 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+        public Component GetComponent(Type type) => Alive(this).components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
+        public T[] GetComponents<T>() => Alive(this).components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
@@ -145,7 +153,7 @@ namespace UnityEngine
     {
         internal GameObject gameObjectValue;
 
-        public GameObject gameObject => gameObjectValue;
+        public GameObject gameObject { get { Alive(); return gameObjectValue; } }
         public override string name { get => gameObjectValue?.name ?? ""; set { if (gameObjectValue != null) gameObjectValue.name = value; } }
         public Transform transform => gameObjectValue?.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }

@@ -20,6 +20,12 @@ namespace UnityEngine
 
         public int GetInstanceID() => instanceId;
 
+        /// <summary>Unity throws when a destroyed object is used (not when it is compared with null).</summary>
+        internal void Alive()
+        {
+            if (destroyed) throw new MissingReferenceException($"The object of type '{GetType().Name}' has been destroyed but you are still trying to access it.");
+        }
+
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -90,6 +96,11 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false);
         public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false);
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     [Flags]

@@ -263,7 +263,7 @@ namespace UnityEngine.StandIn
                 case Component c:
                     if (c is Behaviour b && b.gameObject.activeInHierarchy) Disable(b);
                     DestroyComponent(c);
-                    c.gameObject.components.Remove(c);
+                    c.gameObjectValue.components.Remove(c);
                     break;
                 default:
                     obj.destroyed = true;
