@@ -36,6 +36,8 @@ namespace WELVAZA.Host
             Resources.Register("CollectionChanged", Event("CollectionChanged", "String"));
             SetupSaves();
             SetupGameAssets();
+            SetupWorldTasks();
+            SetupTrialTypes();
             SetupItems();
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);

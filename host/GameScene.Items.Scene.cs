@@ -8,17 +8,18 @@ namespace WELVAZA.Host
 {
     /// <summary>
     /// The game scene's item parts: currency and experience displays on the HUD, the item-acquired
-    /// indicator, the epic-moment screen, the robot's experience levels, the player's actions, the
-    /// quests with the dialogue they run, and the management UI.
+    /// indicator, the epic-moment screen, the player's item actions, the quests with the dialogue
+    /// they run, and the management UI.
     /// </summary>
     public static partial class Game
     {
+        /// <summary>Built after the world tasks, whose dialogue system and player actions the items use too.</summary>
         static void BuildItems(Transform canvas)
         {
             BuildItemDisplays(Hud.transform);
             BuildEpicMoment(canvas);
-            BuildPlayerActions();
-            BuildQuests(canvas);
+            BuildItemActions();
+            BuildQuests();
             BuildManagementUI(canvas);
         }
 
@@ -68,7 +69,7 @@ namespace WELVAZA.Host
         static void BuildEpicMoment(Transform canvas)
         {
             GameObject screen = Obj("EpicMomentScreen", canvas).Inactive();
-            EpicMoment = screen.Add<EpicMomentScreen>(s =>
+            ItemEpicMoment = screen.Add<EpicMomentScreen>(s =>
             {
                 s.Title = Text("EpicMomentTitle", screen.transform);
                 s.MainText = Text("EpicMomentText", screen.transform);
@@ -78,90 +79,55 @@ namespace WELVAZA.Host
                 s.ButtonText = Button("EpicMomentButton", screen.transform, "Jes!", s.CloseScreen).GetComponentInChildren<TMPro.TextMeshProUGUI>(true);
             });
             GameObject listener = Obj("EpicMomentListener", canvas);
-            listener.Listen(Event("LevelGained", "Int"), t => t.IntEvent.AddListener(EpicMoment.OnLevelGained));
-            listener.Listen(Event("CraftRecipe", "PermanentCollectableItemValue"), t => t.PermanentCollectableItemValueEvent.AddListener(EpicMoment.OnCraftRecipe));
+            listener.Listen(Event("LevelGained", "Int"), t => t.IntEvent.AddListener(ItemEpicMoment.OnLevelGained));
+            listener.Listen(Event("CraftRecipe", "PermanentCollectableItemValue"), t => t.PermanentCollectableItemValueEvent.AddListener(ItemEpicMoment.OnCraftRecipe));
             listener.Listen(Event("QuestCompleted", "Quest"), t =>
             {
                 t.QuestEvent.AddListener(q => screen.SetActive(true));
-                t.QuestEvent.AddListener(EpicMoment.OnQuestCompleted);
+                t.QuestEvent.AddListener(ItemEpicMoment.OnQuestCompleted);
             });
         }
 
         /// <summary>
-        /// The player's actions with the energy they spend and their console log, and the robot's
-        /// experience levels that a correct answer raises. (The world-task area may make these too.)
+        /// What the item actions need on the player action manager (made with the world tasks): the
+        /// energy they spend, the crafting token, their events and log lines; the buy, sell, learn
+        /// and craft requests reach it. Until the world's player is built (world and player area),
+        /// the tagged player gets a body and a movement manager, for the quest teleport.
         /// </summary>
-        static void BuildPlayerActions()
+        static void BuildItemActions()
         {
-            PlayerStandIn();
-            ExperienceLevels = Obj("RobotExperienceLevelManager").Add<RobotExperienceLevelManager>(m =>
-            {
-                m.LevelItem = Level;
-                m.ExperienceItem = Experience;
-                m.CollectionChangedEvent = Event("CollectionChanged", "String");
-                m.LevelGainedEvent = Event("LevelGained", "Int");
-                m.LogToConsoleEvent = Event("LogToConsole", "String");
-            });
-            ExperienceLevels.gameObject.Listen(Event("TrialEndAnswerComplete", "Trial", "TrialPerformance"),
-                t => t.TrialTrialPerformanceEvent.AddListener(ExperienceLevels.OnTrialEndAnswerComplete));
-
-            GameObject g = Obj("PlayerActionManager");
-            g.AddComponent<ConsoleLogger>().Set("_logToConsoleEvent", Event("LogToConsole")).Set("_logMessage", "{0}{1}{2}{3}");
+            GameObject g = PlayerActions.gameObject;
+            g.GetComponent<ConsoleLogger>().Set("_logMessage", "{0}{1}{2}{3}");
             g.Add<ActionEnergyManager>(e => e.PlayerActionEnergyChangedEvent = Event("PlayerActionEnergyChanged"));
-            PlayerActions = g.Add<PlayerActionManager>(p =>
-            {
-                p.RobotExperienceLevelManager = ExperienceLevels;
-                p.CraftingTokenCostAmount = new TransformationItemAmount { Item = CraftingToken, Amount = 1 };
-                p.ItemAcquiredEvent = Event("ItemAcquired", "String", "String", "Int");
-                p.InsufficientEnergyEvent = Event("InsufficientEnergy");
-                p.PlayAnimationEvent = Event("PlayAnimation", "String");
-            });
+            PlayerActions.CraftingTokenCostAmount = new TransformationItemAmount { Item = CraftingToken, Amount = 1 };
+            PlayerActions.ItemAcquiredEvent = Event("ItemAcquired", "String", "String", "Int");
+            PlayerActions.InsufficientEnergyEvent = Event("InsufficientEnergy");
+            PlayerActions.PlayAnimationEvent = Event("PlayAnimation", "String");
             g.Listen(Event("BuyItem", "ResourceItemValue", "ResourceItem"), t => t.ResourceItemValueResourceItemEvent.AddListener(PlayerActions.BuyItem));
             g.Listen(Event("SellItem", "ResourceItemValue", "ResourceItem"), t => t.ResourceItemValueResourceItemEvent.AddListener(PlayerActions.SellItem));
             g.Listen(Event("LearnRecipe", "ResourceItemValue"), t => t.ResourceItemValueEvent.AddListener(PlayerActions.LearnCraftingRecipe));
             g.Listen(Event("CraftItem", "PermanentCollectableItemValue"), t => t.PermanentCollectableItemValueEvent.AddListener(PlayerActions.CraftItem));
             g.Listen(Event("CraftRecipe", "PermanentCollectableItemValue"), t => t.PermanentCollectableItemValueEvent.AddListener(PlayerActions.CraftItem));
-        }
 
-        /// <summary>
-        /// Until the world's player is built (world and player area), a tagged player that the
-        /// actions and the quest teleport reach, and the movement manager that teleports it.
-        /// </summary>
-        static void PlayerStandIn()
-        {
-            var player = Obj("Player");
-            player.tag = "Player";
-            player.AddComponent<Rigidbody2D>();
+            PlayerObject.AddComponent<Rigidbody2D>();
             Obj<PlayerMovementManager>("PlayerMovementManager");
         }
 
         /// <summary>
-        /// The quest manager, the dialogue that quests run (a runner with Vilma's nodes, the
-        /// dialogue manager and the character dialogues) and Vilma in the world: a tap on her starts
+        /// The quest manager, the dialogue that quests run (Vilma's nodes in the world tasks'
+        /// dialogue system, and the character dialogues) and Vilma in the world: a tap on her starts
         /// her dialogue, her quest's giver holds the teleport spot, and the robot she mends shows
         /// once her quest is done.
         /// </summary>
-        static void BuildQuests(Transform canvas)
+        static void BuildQuests()
         {
-            GameObject lineView = Obj("DialogueLine", canvas).Inactive();
-            Text("DialogueText", lineView.transform);
-            Button("DialogueContinueButton", lineView.transform, "Jatka");
-            GameObject dialogue = Obj("DialogueSystemManager");
-            var runner = dialogue.Add<DialogueRunner>(r => r.LineView = lineView);
-            runner.AddNode("VilmanTehtava", "Vilma: Hei! Toisitko minulle kaksi metallia? Saat kolmekymmentä kolikkoa.",
+            DialogueRunner.AddNode("VilmanTehtava", "Vilma: Hei! Toisitko minulle kaksi metallia? Saat kolmekymmentä kolikkoa.",
                 "<<set $quest_done to complete_quest($quest_id)>>");
-            runner.AddNode("VilmanJutustelu", "Vilma: Robotti toimii taas, kiitos!");
-            runner.AddNode("NoQuest", "Vilma: Ei tehtäviä juuri nyt.");
-            DialogueSystem = dialogue.Add<DialogueSystemManager>(d =>
-            {
-                d.DialogueCanvas = canvas.GetComponent<Canvas>();
-                d.DialogueStartedEvent = Event("DialogueStarted");
-                d.DialogueEndedEvent = Event("DialogueEnded");
-                d.CharacterDialogueEndedEvent = Event("CharacterDialogueEnded", "CharacterDialogue", "String");
-            });
-            runner.onDialogueComplete.AddListener(DialogueSystem.OnDialogueComplete);
-            dialogue.Listen(Event("StartDialogue", "String"), t => t.StringEvent.AddListener(DialogueSystem.OnStartDialogue));
-            dialogue.Listen(Event("StartCharacterDialogueNode", "CharacterDialogue"), t => t.CharacterDialogueEvent.AddListener(DialogueSystem.OnStartCharacterDialogueNode));
+            DialogueRunner.AddNode("VilmanJutustelu", "Vilma: Robotti toimii taas, kiitos!");
+            DialogueRunner.AddNode("NoQuest", "Vilma: Ei tehtäviä juuri nyt.");
+            DialogueSystem.CharacterDialogueEndedEvent = Event("CharacterDialogueEnded", "CharacterDialogue", "String");
+            DialogueSystem.gameObject.Listen(Event("StartCharacterDialogueNode", "CharacterDialogue"),
+                t => t.CharacterDialogueEvent.AddListener(DialogueSystem.OnStartCharacterDialogueNode));
 
             Quests = Obj("QuestManager").Add<QuestManager>(q =>
             {

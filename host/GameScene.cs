@@ -33,7 +33,9 @@ namespace WELVAZA.Host
             BuildNetworking(GameCanvas);
             BuildComments(GameCanvas);
             BuildHud(GameCanvas);
+            BuildTrialTools();
             BuildDebugTools(GameCanvas);
+            BuildWorldTasks(GameCanvas);
             BuildItems(GameCanvas);
         }
 

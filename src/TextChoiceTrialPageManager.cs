@@ -7,17 +7,10 @@ namespace WELVAZA
         private TrialTextContentManager textContent;
         private TrialChoiceInputManager choiceInput;
 
-        /// <summary>
-        /// Both fields must be assigned before DeInit or this throws before base teardown runs.
-        /// </summary>
         public override void DeInit()
         {
-            textContent.DeInit();
-            Destroy(textContent.gameObject);
-            textContent = null;
-            choiceInput.DeInit();
-            Destroy(choiceInput.gameObject);
-            choiceInput = null;
+            // The base teardown de-inits and destroys the text content and the choice input once
+            // the hide transition has run; destroying them here first broke that teardown.
             base.DeInit();
         }
     }

@@ -61,7 +61,7 @@ namespace WELVAZA.Tests
             Assert.True(buy.TransformationConditionsSatisfied());
             Run("click ShopBuyButton", "wait 0.1");
             Assert.Equal(70, Held(Save.Currencies, Game.Coin));
-            Game.ExperienceLevels.GainExperience(10);
+            Game.RobotExperience.GainExperience(100);
             Assert.Equal("REI-O on liian korkealla tasolla!", buy.GetTransformationConditionNotSatisfiedErrorMessage());
         }
 

@@ -112,15 +112,15 @@ namespace WELVAZA.Tests
         {
             StartPlayed();
             Assert.Contains("LevelText \"0\"", Screen());
-            Assert.Contains("ExperienceText \"1 / 10\"", Screen());
+            Assert.Contains("ExperienceText \"1 / 100\"", Screen());
             Run("input Shop", "wait 1", "click Metalli", "wait 1", "click ShopBuyButton", "wait 0.3");
             Assert.Contains("AcquiredItemImage [image Metalli]", Screen());
             Run("wait 1");
             Assert.DoesNotContain("AcquiredItemImage", Screen());
-            Run("click SimulateCorrectButton", "wait 0.5");
+            for (int i = 0; i < 10; i++) Run("click SimulateCorrectButton", "wait 0.1");
             Assert.Contains("EpicMomentTitle \"Uusi taso!\"", Screen());
             Assert.Contains("LevelText \"1\"", Screen());
-            Assert.Contains("ExperienceText \"1 / 20\"", Screen());
+            Assert.Contains("ExperienceText \"1 / 200\"", Screen());
         }
     }
 }
