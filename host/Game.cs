@@ -37,6 +37,7 @@ namespace WELVAZA.Host
             SetupSaves();
             SetupGameAssets();
             SetupWorldTasks();
+            SetupDivisionAndScaleWorldTasks();
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);
             Player.RegisterScene(StartCinematic.Path, BuildStartCinematic);

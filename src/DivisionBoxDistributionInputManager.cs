@@ -27,6 +27,7 @@ namespace WELVAZA
             var buttons = _robotUI.GetComponentsInChildren<ItemButton>();
             _screenManager = _robotUI.Screen.Content.GetComponentInChildren<DivisionBoxDistributionRobotScreenManager>();
             _inputManager = _robotUI.Input.Content.GetComponentInChildren<DivisionBoxDistributionRobotInputManager>();
+            _inputManager.Init(trial);
             
             // The screen is set up only for trials with exactly two item groups: x options first,
             // then y options.

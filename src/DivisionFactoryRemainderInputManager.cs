@@ -26,6 +26,7 @@ namespace WELVAZA {
 
             _screenManager = _robotUI.Screen.Content.GetComponentInChildren<DivisionFactoryRemainderRobotScreenManager>();
             _inputManager = _robotUI.Input.Content.GetComponentInChildren<DivisionFactoryRemainderRobotInputManager>();
+            _inputManager.Init(trial);
             // With fewer than three trial items the screen is never initialised, and later roller
             // updates reach an uninitialised display.
             if (trial.Items != null && trial.Items.Length >= 3) {

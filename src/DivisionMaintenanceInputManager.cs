@@ -27,9 +27,11 @@ namespace WELVAZA {
 
             _screenManager = _robotUI.Screen.Content.GetComponentInChildren<DivisionMaintenanceRobotScreenManager>();
             _inputManager = _robotUI.Input.Content.GetComponentInChildren<DivisionMaintenanceRobotInputManager>();
+            _inputManager.Init(trial);
             // The screen is only initialised for exactly two items, the length and count option
             // lists.
             if (trial.Items?.Length == 2) {
+                _screenManager.Init(trial);
                 _screenManager.InitScreen(trial.Items?[0]?.Items, trial.Items?[1]?.Items, trial.Content);
             }
         }

@@ -281,7 +281,7 @@ namespace WELVAZA
                 // -1 means "no remainder given". A missing third sub-item, or one that fails to
                 // parse, is not treated as -1, because a failed TryParse sets it to 0.
                 int remainder = -1;
-                int.TryParse(answer?.LatestInput?.AnswerItem?.Items?[2]?.Content, out remainder);
+                int.TryParse(answer?.LatestInput?.AnswerItem?.Items?.ElementAtOrDefault(2)?.Content, out remainder);
 
                 if (remainder != -1)
                 {
