@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -175,10 +174,10 @@ namespace WELVAZA.Host
             // The answer is "leftCount-leftWeight_rightCount-rightWeight"; both products must be equal.
             var settings = new[] { Setting("CorrectnessType", "TwoMultiplicationsAmountEquivalence"), multiplication };
             TrialItem[] right = { Choice("Määrä", "", "1", "2", "3"), Choice("Paino", "", "3", "6", "9") };
-            Trial Bowl1(string count, string weight, string rightCount, string rightWeight) => FlipperTrial($"Vaaka{count}x{weight}", "",
+            Trial Weighing(string count, string weight, string rightCount, string rightWeight) => FlipperTrial($"Vaaka{count}x{weight}", "",
                 Choice($"Vaaka{count}x{weight}/oikein", $"{count}-{weight}_{rightCount}-{rightWeight}", count, weight, rightCount, rightWeight),
                 new[] { Choice("Vasen määrä" + count, count), Choice("Vasen paino" + weight, weight), right[0], right[1] }, settings);
-            ScaleTask = WorldTask("Vaakatehtävä", manager, Bowl1("3", "4", "2", "6"), Bowl1("2", "9", "2", "9"));
+            ScaleTask = WorldTask("Vaakatehtävä", manager, Weighing("3", "4", "2", "6"), Weighing("2", "9", "2", "9"));
             ScaleNode = AddWorldTaskSequence("Vaaka", "Robo: Saa vaaka tasapainoon!", ScaleTask);
         }
 
