@@ -39,6 +39,7 @@ namespace WELVAZA.Host
             SetupWorldTasks();
             SetupTrialTypes();
             SetupItems();
+            SetupDivisionAndScaleWorldTasks();
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);
             Player.RegisterScene(StartCinematic.Path, BuildStartCinematic);
