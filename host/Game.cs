@@ -37,6 +37,7 @@ namespace WELVAZA.Host
             SetupSaves();
             SetupGameAssets();
             SetupWorldTasks();
+            SetupMultiplicationWorldTasks();
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);
             Player.RegisterScene(StartCinematic.Path, BuildStartCinematic);

@@ -44,6 +44,7 @@ namespace WELVAZA.Host
             p.Listen(m.ReadyForTrialEvent, t => t.Event.AddListener(m.OnReadyForTrial));
             p.Listen(m.TrialDisplayedEvent, t => t.TrialEvent.AddListener(m.OnTrialDisplayed));
             p.Listen(m.TrialStartEvent, t => t.TrialEvent.AddListener(m.OnTrialStart));
+            p.Listen(Event("AnswerInputButtonPressed", "Trial", "TrialItem"), t => t.TrialTrialItemEvent.AddListener(m.OnTrialAnswerInputButtonPressed));
             p.Listen(Event("TrialPerformanceStart", "TrialPerformance"), t => t.TrialPerformanceEvent.AddListener(m.OnTrialPerformanceStart));
             p.Listen(Event("AnswerInputRegistered", "Trial", "TrialAnswer"), t => t.TrialTrialAnswerEvent.AddListener(m.OnTrialAnswerInputRegistered));
             p.Listen(Event("AnswerRegistered", "Trial", "TrialAnswer", "Bool"), t => t.TrialTrialAnswerBoolEvent.AddListener(m.OnTrialAnswerRegistered));
@@ -101,7 +102,7 @@ namespace WELVAZA.Host
             var item = answer.AddComponent<ItemButton>();
             item.Button = Button(answer, "", item.OnClick);
             item.TextElement = answer.GetComponentInChildren<TMPro.TextMeshProUGUI>(true);
-            item.AnswerInputEvent = Event("AnswerInput", "Trial", "TrialItem");
+            item.AnswerInputEvent = Event("AnswerInputButtonPressed", "Trial", "TrialItem");
             ui.Input = input.Add<RobotWorldTaskInput>(i => i.DefaultButtonPrefab = answer);
 
             var hide = Obj("HideTrialButton", ui.InputRoot).Inactive();

@@ -173,7 +173,7 @@ namespace WELVAZA.Host
                 m.WorldTaskPerformanceWindowHiddenEvent = Event("WorldTaskPerformanceWindowHidden");
                 m.WorldTaskSequenceUnitEnded = Event("WorldTaskSequenceUnitEnded");
                 m.RobotWorldTaskUIPrefab = RobotUIPrefab;
-                m.DefaultContentRoot = Obj("WorldTaskContent", canvas);
+                m.DefaultContentRoot = Obj<Canvas>("WorldTaskContent", canvas).gameObject;
                 m.DefaultInputRoot = Obj("WorldTaskInput", canvas);
                 m.BlockingCommentRoot = blocking;
                 m.BlockingCommentEndedEvent = Event("BlockingCommentEnded");

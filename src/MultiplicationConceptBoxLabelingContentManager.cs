@@ -115,7 +115,7 @@ namespace WELVAZA
             base.DeInit();
         }
 
-        public void KillTweens()
+        public override void KillTweens()
         {
             Labeler.DOKill();
             if (_currentBox != null)

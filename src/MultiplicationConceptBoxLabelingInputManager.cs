@@ -20,7 +20,7 @@ namespace WELVAZA
             _robotUI.Init(trial, false);
             _robotUI.InitInput(InputPrefab);
             _robotUI.InitScreen(ScreenPrefab);
-            foreach (var input in _robotUI.Input.InputObjects)
+            foreach (var input in new[] { _robotUI.Input.Content })
             {
                 var factoryItemInput = input.GetComponent<MultiplicationConceptBoxLabelingRobotInput>();
                 if (factoryItemInput != null)

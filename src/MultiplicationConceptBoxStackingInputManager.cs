@@ -18,6 +18,7 @@ namespace WELVAZA
         {
             base.Init(trial);
             _robotUI.Init(trial);
+            _robotUI.InitScreen(ScreenPrefab);
         }
         
         public void InitInput(TrialItem[] items)
