@@ -25,6 +25,13 @@ namespace WELVAZA.Tests
             Run("wait 0.1");
         }
 
+        /// <summary>The robot's screen colour: green or red after an answer.</summary>
+        protected static UnityEngine.Color RobotScreen() => UnityEngine.Object.FindObjectOfType<RobotWorldTaskScreen>().ScreenBackground.color;
+
+        /// <summary>Starts a world-task sequence from the selector and clicks through its intro dialogue.</summary>
+        protected void StartFromSelector(string sequence) =>
+            Run("click WorldTaskSelectorButton", "click " + sequence, "wait 0.1", "click DialogueContinueButton", "wait 1");
+
         /// <summary>Opens the phone from the HUD and an app from the listing.</summary>
         protected void OpenApp(string app) => Run("click PhoneButton", "wait 0.5", "click " + app, "wait 4");
 

@@ -7,14 +7,8 @@ namespace WELVAZA.Tests
 {
     public class WorldTaskTests : GameSceneTest
     {
-        static Color RobotScreen() => Object.FindObjectOfType<RobotWorldTaskScreen>().ScreenBackground.color;
-
         static int Amount(ResourceCollection collection, ResourceItem item) =>
             collection.ItemValues.Where(v => v.Item == item).Sum(v => v.Amount);
-
-        /// <summary>Starts a sequence from the selector and clicks through its intro dialogue.</summary>
-        void StartFromSelector(string sequence) =>
-            Run("click WorldTaskSelectorButton", "click " + sequence, "wait 0.1", "click DialogueContinueButton", "wait 1");
 
         [Fact]
         public void W1_TheGiversSequenceRunsItsUnitsShowsTheScoreAndTheRewardsAndVariablesReachThePlayer()
