@@ -118,7 +118,7 @@ namespace WELVAZA.Host
         static void SetupBoxDerivation()
         {
             var c = Prefab("DerivationContent");
-            var content = c.Add<MultiplicationConceptBoxDerivationContentManager>(m =>
+            c.Add<MultiplicationConceptBoxDerivationContentManager>(m =>
             {
                 m.Conveyor = ConveyorObj("DerivationConveyor", c.transform);
                 m.FactoryBoxDisplayPosition = Spot("DerivationBoxes", c.transform);
