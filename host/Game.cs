@@ -40,6 +40,7 @@ namespace WELVAZA.Host
             SetupTrialTypes();
             SetupItems();
             SetupDivisionAndScaleWorldTasks();
+            SetupMultiplicationWorldTasks();
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);
             Player.RegisterScene(StartCinematic.Path, BuildStartCinematic);
