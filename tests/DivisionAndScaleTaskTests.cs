@@ -12,7 +12,6 @@ namespace WELVAZA.Tests
     /// </summary>
     public class DivisionAndScaleTaskTests : GameSceneTest
     {
-        void Start(string sequence) => Run("click WorldTaskSelectorButton", "click " + sequence, "wait 0.1", "click DialogueContinueButton", "wait 1");
 
         void Flip(string flipper, int times = 1) => Run(Enumerable.Repeat("click " + flipper + "PlusButton", times).ToArray());
 
@@ -26,7 +25,7 @@ namespace WELVAZA.Tests
         public void BoxDistribution_TheRobotsGoIntoTheChosenBoxesHappyOnlyIfTheyAllFit()
         {
             StartGame();
-            Start("Jakolaatikot");
+            StartFromSelector("Jakolaatikot");
             Assert.Equal(12, Count("Neutraali"));
             Assert.Contains("BoxDistributionAnswerButton [button, disabled]", Screen());
             Flip("Boxes");
@@ -52,7 +51,7 @@ namespace WELVAZA.Tests
         public void Remainder_TheLeftoverRobotsStayOutsideTheRows()
         {
             StartGame();
-            Start("Jakojäännös");
+            StartFromSelector("Jakojäännös");
             Assert.Contains("RemainderQuestionText \"14\"", Screen());
             Flip("GroupSize");
             Flip("Groups");
@@ -76,7 +75,7 @@ namespace WELVAZA.Tests
         public void Wallpaper_StripsAsLongAsTheWallIsHighAreRightAndTooShortOnesWrong()
         {
             StartGame();
-            Start("Tapetointi");
+            StartFromSelector("Tapetointi");
             Assert.Contains("WallpaperAmount \"Kankaan määrä: 9m\"", Screen());
             Assert.Contains("WallpaperMeters \"9\"", Screen());
             Assert.False(Object.FindObjectOfType<DivisionMaintenanceRobotInputManager>().MultiplicationRoot.activeSelf);
@@ -101,7 +100,7 @@ namespace WELVAZA.Tests
         public void Maintenance_TheRightPartMustFillTheRestOfTheWall()
         {
             StartGame();
-            Start("Laatoitus");
+            StartFromSelector("Laatoitus");
             Assert.Contains("WallTiles \"28\"", Screen());
             Assert.Contains("LeftEquation \"3 • 4\"", Screen());
             Flip("Width", 3);
@@ -124,7 +123,7 @@ namespace WELVAZA.Tests
         public void Scale_EqualProductsBalanceItAndALighterRightSideTiltsItLeft()
         {
             StartGame();
-            Start("Vaaka");
+            StartFromSelector("Vaaka");
             Assert.Equal(3, Count("BoxWeight \"4 kg\""));
             Assert.Contains("LeftBowlLightText \"3 · 4\"", Screen());
             Flip("Count", 2);
@@ -148,7 +147,7 @@ namespace WELVAZA.Tests
         public void Surplus_OrdersAreFilledWithPackagesAndApplesDividedWithTheLeftover()
         {
             StartGame();
-            Start("Ylijäämä");
+            StartFromSelector("Ylijäämä");
             Assert.Contains("OrderAmount \"23\"", Screen());
             Flip("Packages", 3);
             Flip("PackageSize");
@@ -178,7 +177,7 @@ namespace WELVAZA.Tests
         public void SurplusEnergy_TooMuchIsStillBankedAndAFullMeterEndsTheTask()
         {
             StartGame();
-            Start("Ylijäämä");
+            StartFromSelector("Ylijäämä");
             Flip("Packages", 3);
             Flip("PackageSize", 2);
             Run("click SurplusAnswerButton");
