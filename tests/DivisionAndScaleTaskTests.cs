@@ -12,10 +12,7 @@ namespace WELVAZA.Tests
     /// </summary>
     public class DivisionAndScaleTaskTests : GameSceneTest
     {
-
         void Flip(string flipper, int times = 1) => Run(Enumerable.Repeat("click " + flipper + "PlusButton", times).ToArray());
-
-        static Color RobotScreen() => Object.FindObjectOfType<RobotWorldTaskScreen>().ScreenBackground.color;
 
         static int Count(string line) => Screen().Split('\n').Count(l => l.TrimStart().StartsWith(line));
 
