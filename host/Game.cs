@@ -42,6 +42,7 @@ namespace WELVAZA.Host
             SetupDivisionAndScaleWorldTasks();
             SetupMultiplicationWorldTasks();
             SetupBattle();
+            SetupAudio();
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);
             Player.RegisterScene(StartCinematic.Path, BuildStartCinematic);
