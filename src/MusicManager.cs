@@ -56,9 +56,7 @@ namespace WELVAZA {
             // and 60 of 100 energy, 0.6 meets 2/4 but not 3/4, so level 2 plays.
             var energyPrecentage = _playerActionEnergy.CurrentEnergy / _playerActionEnergy.MaxEnergy;
 
-            // The loop stops above index 0 and never selects level 0, so the source last chosen
-            // stays when energy drops below 1 / level count.
-            for (var i = REIOMusicLevels.Length - 1; i > 0; i--) {
+            for (var i = REIOMusicLevels.Length - 1; i >= 0; i--) {
                 var minValue = (float)i / REIOMusicLevels.Length;
                 if (energyPrecentage >= minValue) {
                     if (REIOMusic != REIOMusicLevels[i]) {

@@ -48,7 +48,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void MusicChoice_EnergyLevelsAreChosenQuietlyAndSwitchedWhilePlaying_NeverTheLowest_ASequencePlaysItsTrack()
+        public void MusicChoice_EnergyLevelsAreChosenQuietlyAndSwitchedWhilePlaying_TheLowestBelowAQuarter_ASequencePlaysItsTrack()
         {
             StartGame();
             var energy = Game.PlayerActions.GetComponent<ActionEnergyManager>();
@@ -57,15 +57,15 @@ namespace WELVAZA.Tests
             energy.BroadcastChange();
             Assert.Same(Music.REIOMusicLevels[1], Music.REIOMusic);
             Assert.Equal((true, false), (Music.IslandMusic.isPlaying, Music.REIOMusic.isPlaying));
-            Energy.CurrentEnergy = 10;
-            energy.BroadcastChange();
-            Assert.Same(Music.REIOMusicLevels[1], Music.REIOMusic);
 
             Run("click PhoneButton", "wait 1");
             Assert.Equal((false, true), (Music.IslandMusic.isPlaying, Music.REIOMusicLevels[1].isPlaying));
+            Energy.CurrentEnergy = 10;
+            energy.BroadcastChange();
+            Assert.Equal((false, true), (Music.REIOMusicLevels[1].isPlaying, Music.REIOMusicLevels[0].isPlaying));
             Energy.CurrentEnergy = 100;
             energy.BroadcastChange();
-            Assert.Equal((false, true), (Music.REIOMusicLevels[1].isPlaying, Music.REIOMusicLevels[3].isPlaying));
+            Assert.Equal((false, true), (Music.REIOMusicLevels[0].isPlaying, Music.REIOMusicLevels[3].isPlaying));
 
             StartFromSelector("Vaaka");
             Assert.Equal((true, false), (Music.ScaleMusic.isPlaying, Music.REIOMusicLevels[3].isPlaying));
