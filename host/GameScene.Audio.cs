@@ -82,6 +82,7 @@ namespace WELVAZA.Host
             g = SoundEffects.gameObject;
             g.Listen(Event("AnswerRegistered", "Trial", "TrialAnswer", "Bool"), t => t.TrialTrialAnswerBoolEvent.AddListener(SoundEffects.OnTrialAnswerRegistered));
             g.Listen(Event("InsufficientEnergy"), t => t.Event.AddListener(SoundEffects.OnInsufficientEnergy));
+            g.Listen(Event("HarvestNode", "WorldResourceNode"), t => t.WorldResourceNodeEvent.AddListener(SoundEffects.OnHarvestNode));
             g.Listen(Event("BuyItem", "ResourceItemValue", "ResourceItem"), t => t.ResourceItemValueResourceItemEvent.AddListener((item, currency) => SoundEffects.OnBuy()));
             g.Listen(Event("SellItem", "ResourceItemValue", "ResourceItem"), t => t.ResourceItemValueResourceItemEvent.AddListener((item, currency) => SoundEffects.OnSell()));
             g.Listen(Event("LearnRecipe", "ResourceItemValue"), t => t.ResourceItemValueEvent.AddListener(item => SoundEffects.OnNewRecipe()));
