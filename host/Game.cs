@@ -41,6 +41,7 @@ namespace WELVAZA.Host
             SetupItems();
             SetupDivisionAndScaleWorldTasks();
             SetupMultiplicationWorldTasks();
+            SetupWorld();
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);
             Player.RegisterScene(StartCinematic.Path, BuildStartCinematic);

@@ -37,13 +37,7 @@ namespace WELVAZA.Host
             var experience = Obj("Experience", hud).Add<ExperienceDisplay>(d =>
             {
                 d.LevelAmountText = Text("LevelText", d.transform);
-                d.ProgressBar = Obj("ExperienceBar", d.transform).Add<ProgressBar>(b =>
-                {
-                    b.Root = (RectTransform)b.transform;
-                    b.Background = (RectTransform)Image("ExperienceBarBackground", b.transform).transform;
-                    b.Fill = (RectTransform)Image("ExperienceBarFill", b.transform).transform;
-                    b.Text = Text("ExperienceText", b.transform);
-                });
+                d.ProgressBar = Bar("Experience", d.transform);
             });
             experience.gameObject.Listen(Event("CollectionChanged"), t => t.StringEvent.AddListener(experience.OnCollectionChanged));
 
@@ -91,8 +85,7 @@ namespace WELVAZA.Host
         /// <summary>
         /// What the item actions need on the player action manager (made with the world tasks): the
         /// energy they spend, the crafting token, their events and log lines; the buy, sell, learn
-        /// and craft requests reach it. Until the world's player is built (world and player area),
-        /// the tagged player gets a body and a movement manager, for the quest teleport.
+        /// and craft requests reach it (the world's actions reach it in GameScene.World.cs).
         /// </summary>
         static void BuildItemActions()
         {
@@ -108,9 +101,6 @@ namespace WELVAZA.Host
             g.Listen(Event("LearnRecipe", "ResourceItemValue"), t => t.ResourceItemValueEvent.AddListener(PlayerActions.LearnCraftingRecipe));
             g.Listen(Event("CraftItem", "PermanentCollectableItemValue"), t => t.PermanentCollectableItemValueEvent.AddListener(PlayerActions.CraftItem));
             g.Listen(Event("CraftRecipe", "PermanentCollectableItemValue"), t => t.PermanentCollectableItemValueEvent.AddListener(PlayerActions.CraftItem));
-
-            PlayerObject.AddComponent<Rigidbody2D>();
-            Obj<PlayerMovementManager>("PlayerMovementManager");
         }
 
         /// <summary>

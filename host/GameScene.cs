@@ -37,6 +37,7 @@ namespace WELVAZA.Host
             BuildDebugTools(GameCanvas);
             BuildWorldTasks(GameCanvas);
             BuildItems(GameCanvas);
+            BuildWorld(GameCanvas);
         }
 
         /// <summary>The adaptation manager, the trial performance manager beside it and the reward.</summary>

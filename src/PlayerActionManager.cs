@@ -489,7 +489,7 @@ namespace WELVAZA
             {
                 for (int i = 0; i < node.RequiredItemsInInventory.Length; i++)
                 {
-                    if (node.RequiredItemsInInventory[i].Id == item.Item.Id)
+                    if (node.RequiredItemsInInventory[i].Id == item.Item?.Id)
                     {
                         toolsInInventory[i] = true;
                         break;

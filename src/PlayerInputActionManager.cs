@@ -107,12 +107,12 @@ namespace WELVAZA
             // raises nothing.
             if (zoomInput > 0.0f)
             {
-                CameraZoomChanged?.Raise(-1);
+                CameraZoomChanged?.Raise(-1f);
             }
             
             if (zoomInput < 0.0f)
             {
-                CameraZoomChanged?.Raise(1);
+                CameraZoomChanged?.Raise(1f);
             }
         }
 

@@ -46,7 +46,7 @@ namespace UnityEngine.StandIn
         {
             Objects.Clear(); Assets.Clear(); builders.Clear(); destroyQueue.Clear(); startQueue.Clear();
             timers.Clear(); invokes.Clear(); Exceptions.Clear(); Coroutines.Clear(); Resources.Clear();
-            pendingScene = null; Quit = false; Loading = false; ActiveScene = default;
+            pendingScene = null; Quit = false; Loading = false; ActiveScene = default; touching.Clear();
             Time.Reset(); ResetHooks?.Invoke();
         }
 
@@ -94,6 +94,7 @@ namespace UnityEngine.StandIn
             Time.Advance(FrameTime);
             RunStarts();
             Broadcast("FixedUpdate");
+            ReportContacts();
             Broadcast("Update");
             Coroutines.Step(false);
             RunTimers();
