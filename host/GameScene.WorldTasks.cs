@@ -232,8 +232,8 @@ namespace WELVAZA.Host
         }
 
         /// <summary>
-        /// A character in the world who gives the sequences of TaskGiverRoot; its talk button stands
-        /// in for walking up to it (the dialogue interaction of the world is built elsewhere).
+        /// A character in the world who gives the sequences of TaskGiverRoot; a tap on its talk button
+        /// does what walking up to it and interacting does (GameScene.World.cs).
         /// </summary>
         static void BuildTaskGiver()
         {
