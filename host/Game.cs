@@ -41,6 +41,7 @@ namespace WELVAZA.Host
             SetupItems();
             SetupDivisionAndScaleWorldTasks();
             SetupMultiplicationWorldTasks();
+            SetupWorld();
             SetupBattle();
             SetupAudio();
             Player.RegisterScene(Splash.Path, BuildSplash);

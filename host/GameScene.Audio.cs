@@ -63,8 +63,6 @@ namespace WELVAZA.Host
             Ambience.gameObject.Listen(Event("PlayerTriggerEnter", "GameObject"), t => t.GameObjectEvent.AddListener(Ambience.OnPlayerTriggerEnter));
             Zone("ForestZone", AudioZoneTrigger.AudioZone.Forest, new Vector3(-20, 0, 0));
             Zone("VillageZone", AudioZoneTrigger.AudioZone.Village, new Vector3(20, 0, 0));
-            if (!PlayerObject.GetComponent<PlayerTriggerManager>())
-                PlayerObject.Add<PlayerTriggerManager>(p => p.PlayerTriggerEnter = Event("PlayerTriggerEnter", "GameObject"));
 
             SoundEffects = Obj("SoundEffectsManager", audio).Add<SoundEffectsManager>(s =>
             {

@@ -37,6 +37,7 @@ namespace WELVAZA.Host
             BuildDebugTools(GameCanvas);
             BuildWorldTasks(GameCanvas);
             BuildItems(GameCanvas);
+            BuildWorld(GameCanvas);
             BuildBattle(GameCanvas);
             BuildAudio();
         }
