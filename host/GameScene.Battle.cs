@@ -6,10 +6,9 @@ namespace WELVAZA.Host
 {
     /// <summary>
     /// The battle against the virus: Robo and the virus (battle characters with their abilities)
-    /// and the battle panel in the game scene, hidden until a tap on the virus in the world shows
-    /// it; its start panel (which shows the result afterwards) starts the battle, Robo's ability
-    /// buttons hit, the virus acts on its own, and first-try correct answers in the phone give Robo
-    /// energy.
+    /// and the battle panel in the game scene, whose manager shows its start panel when the scene
+    /// starts (and the result afterwards); the panel starts the battle, Robo's ability buttons hit,
+    /// the virus acts on its own, and first-try correct answers in the phone give Robo energy.
     /// </summary>
     public static partial class Game
     {
@@ -42,7 +41,7 @@ namespace WELVAZA.Host
 
         static void BuildBattle(Transform canvas)
         {
-            GameObject panel = Obj("Battle", canvas).Inactive();
+            GameObject panel = Obj("Battle", canvas);
             Battle = panel.AddComponent<BattleSystemManager>();
             Battle.BattleAbilityUsedEvent = Event("BattleAbilityUsed", "BattleCharacter", "BattleAbility");
             Battle.ConsoleLogEvent = Event("LogToConsole", "String");
@@ -64,10 +63,6 @@ namespace WELVAZA.Host
 
             panel.Listen(Event("BattleAbilityUsed"), t => t.BattleCharacterBattleAbilityEvent.AddListener(Battle.OnBattleAbilityUsed));
             panel.Listen(Event("TrialEndAnswerComplete", "Trial", "TrialPerformance"), t => t.TrialTrialPerformanceEvent.AddListener(Battle.OnTrialEndAnswerComplete));
-
-            GameObject virus = Obj("Virus");
-            virus.transform.position = new Vector3(-10, 0, 0);
-            Button(virus, null, () => panel.SetActive(true)).image.sprite = Icon("Virus");
         }
 
         /// <summary>One side's name, picture, energy, hit feedback and ability slots.</summary>

@@ -15,7 +15,7 @@ namespace WELVAZA.Tests
         public void G8_TheBattleStartsAbilitiesHitTheVirusActsCorrectAnswersGiveEnergyAndTheWinShows()
         {
             StartGame();
-            Run("click Virus", "wait 0.1");
+            Run("wait 0.1");
             Assert.Contains("BattleStartText \"Virus on vallannut koneen!", Screen());
             Run("click StartBattleButton", "wait 0.5");
             Assert.Contains("PhoneTitle \"Koti\"", Screen());
@@ -42,7 +42,7 @@ namespace WELVAZA.Tests
             BattleAbility salama = Game.BattleRobo.Abilities[0], bugi = Game.BattleVirus.Abilities[0];
             salama.MinDamage = salama.MaxDamage = 20;
             bugi.MinDamage = bugi.MaxDamage = 15;
-            Run("click Virus", "click StartBattleButton", "click Salama");
+            Run("click StartBattleButton", "click Salama");
             Assert.Equal((90, 40), Energies());
             Assert.Contains("no active button 'Salama'", Run("wait 1.5", "click Salama"));
             Run("wait 1");
