@@ -42,6 +42,7 @@ namespace WELVAZA.Host
             SetupDivisionAndScaleWorldTasks();
             SetupMultiplicationWorldTasks();
             SetupWorld();
+            SetupDialogue();
             Player.RegisterScene(Splash.Path, BuildSplash);
             Player.RegisterScene(MainMenu.Path, BuildMainMenu);
             Player.RegisterScene(StartCinematic.Path, BuildStartCinematic);

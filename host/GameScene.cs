@@ -38,6 +38,7 @@ namespace WELVAZA.Host
             BuildWorldTasks(GameCanvas);
             BuildItems(GameCanvas);
             BuildWorld(GameCanvas);
+            BuildDialogue();
         }
 
         /// <summary>The adaptation manager, the trial performance manager beside it and the reward.</summary>
