@@ -42,6 +42,7 @@ namespace WELVAZA.Host
             SetupDivisionAndScaleWorldTasks();
             SetupMultiplicationWorldTasks();
             SetupWorld();
+            SetupDialogue();
             SetupBattle();
             SetupAudio();
             Player.RegisterScene(Splash.Path, BuildSplash);

@@ -38,6 +38,7 @@ namespace WELVAZA.Host
             BuildWorldTasks(GameCanvas);
             BuildItems(GameCanvas);
             BuildWorld(GameCanvas);
+            BuildDialogue();
             BuildBattle(GameCanvas);
             BuildAudio();
         }
