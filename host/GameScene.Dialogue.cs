@@ -12,7 +12,7 @@ namespace WELVAZA.Host
     /// line while the quest is open and another once it is done; quest indicators over Eino and
     /// Vilma; the teacher, whose plain dialogue starts the lesson sequence (a picture shown with its
     /// first line, then the bench task); the variables the dialogues read. Eino stands at (10,4),
-    /// the teacher at (0,-5); a tap on either talks too.
+    /// the teacher at (0,-5).
     /// </summary>
     public static partial class Game
     {
@@ -90,13 +90,13 @@ namespace WELVAZA.Host
 
             GameObject eino = Obj("Eino");
             eino.transform.position = new Vector3(10, 4, 0);
-            var starter = eino.Add<CharacterDialogueStarter>(s =>
+            eino.Add<CharacterDialogueStarter>(s =>
             {
                 s.Character = Eino;
                 s.CharacterDialogueStartEvent = Event("StartCharacterDialogue");
                 s.ResetCharacterDialogueEvent = Event("ResetCharacterDialogue");
             });
-            Button(eino, null, starter.StartCharacterDialogue).image.sprite = Eino.Icon;
+            eino.AddComponent<UnityEngine.UI.Image>().sprite = Eino.Icon;
             Trigger(eino, 1.5f);
             QuestIndicator(eino);
             QuestIndicator(VilmaObject);
@@ -110,7 +110,7 @@ namespace WELVAZA.Host
                 d.StartDialogueEvent = Event("StartDialogue", "String");
                 d.StartDialogueWorldTaskSequenceEvent = Event("StartDialogueWorldTaskSequence", "DialogueWorldTaskSequence");
             });
-            Button(teacher, null, TeacherDialogue.StartDialogue).image.sprite = Icon("Opettaja");
+            teacher.AddComponent<UnityEngine.UI.Image>().sprite = Icon("Opettaja");
             Trigger(teacher, 1.5f);
         }
 

@@ -105,8 +105,8 @@ namespace WELVAZA.Host
 
         /// <summary>
         /// The quest manager, the dialogue that quests run (Vilma's nodes in the world tasks'
-        /// dialogue system, and the character dialogues) and Vilma in the world: a tap on her starts
-        /// her dialogue, her quest's giver holds the teleport spot, and the robot she mends shows
+        /// dialogue system, and the character dialogues) and Vilma in the world: walking up to her
+        /// and interacting starts her dialogue, her quest's giver holds the teleport spot, and the robot she mends shows
         /// once her quest is done.
         /// </summary>
         static void BuildQuests()
@@ -145,13 +145,13 @@ namespace WELVAZA.Host
 
             VilmaObject = Obj("Vilma");
             VilmaObject.transform.position = new Vector3(10, 0, 0);
-            var starter = VilmaObject.Add<CharacterDialogueStarter>(s =>
+            VilmaObject.Add<CharacterDialogueStarter>(s =>
             {
                 s.Character = Vilma;
                 s.CharacterDialogueStartEvent = Event("StartCharacterDialogue");
                 s.ResetCharacterDialogueEvent = Event("ResetCharacterDialogue");
             });
-            Button(VilmaObject, null, starter.StartCharacterDialogue).image.sprite = Vilma.Icon;
+            VilmaObject.AddComponent<Image>().sprite = Vilma.Icon;
             GameObject spot = Obj("VilmaTeleport", VilmaObject.transform);
             spot.transform.localPosition = new Vector3(-1, 0, 0);
             VilmaObject.Add<QuestGiver>(g => { g.Character = Vilma; g.Quest = MetalQuest; g.TeleportLocation = spot; });

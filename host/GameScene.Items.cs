@@ -23,7 +23,7 @@ namespace WELVAZA.Host
         public static EpicMomentScreen ItemEpicMoment;
         public static QuestManager Quests;
         public static CharacterDialogueManager CharacterDialogues;
-        /// <summary>Vilma in the world: quest giver, dialogue starter (a tap on her) and teleport spot.</summary>
+        /// <summary>Vilma in the world: quest giver, dialogue starter and teleport spot.</summary>
         public static GameObject VilmaObject;
 
         /// <summary>Made once per Setup, after SetupWorldTasks (whose coin icon the item views show).</summary>

@@ -232,8 +232,8 @@ namespace WELVAZA.Host
         }
 
         /// <summary>
-        /// A character in the world who gives the sequences of TaskGiverRoot; a tap on its talk button
-        /// does what walking up to it and interacting does (GameScene.World.cs).
+        /// A character in the world who gives the sequences of TaskGiverRoot when the player walks up
+        /// to it and interacts (GameScene.World.cs).
         /// </summary>
         static void BuildTaskGiver()
         {
@@ -245,7 +245,6 @@ namespace WELVAZA.Host
                 g.StartDialogueWorldTaskSequenceEvent = Event("StartDialogueWorldTaskSequence");
                 g.TaskIndicator = Text("TaskIndicator", character.transform, "!").gameObject;
             });
-            Button("TaskGiverButton", character.transform, "Puhu", TaskGiver.Interact);
             character.Listen(Event("AdaptationNodeStateUpdated", "AdaptationNodeStateList", "AdaptationNodeStateDictionary"),
                 t => t.AdaptationNodeStateListAdaptationNodeStateDictionaryEvent.AddListener((list, states) => TaskGiver.OnAdaptationUpdated()));
         }

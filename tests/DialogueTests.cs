@@ -7,7 +7,7 @@ using static WELVAZA.Host.Build;
 namespace WELVAZA.Tests
 {
     /// <summary>
-    /// Talking to characters (G6) and the rules it rests on. Eino (tap: `click Eino`) offers a
+    /// Talking to characters (G6) and the rules it rests on. Eino offers a
     /// choice that leads on to his quest (a flower pot for 20 coins); the teacher stands at (0,-5).
     /// </summary>
     public class DialogueTests : GameSceneTest
@@ -22,7 +22,7 @@ namespace WELVAZA.Tests
             StartGame(Game.Settings.GameSaveTemplates[1]);
             Save.Inventory.DeleteItemAmounts(Pot);
             Assert.Contains("EinoQuestIndicator \"!\"", Screen());
-            Run("click Eino");
+            Run("input Move 1,0.4", "wait 5.4", "input Move 0,0", "click Juttele");
             Assert.Contains("DialogueText \"Eino: Hei! Rakennan roboteille puutarhaa.\"", Screen());
             Run("click DialogueContinueButton", "wait 0.2");
             Assert.Contains("DialogueText \"Eino: Toisitko minulle kukkaruukun? Saat kaksikymmentä kolikkoa.\"", Screen());
@@ -32,13 +32,13 @@ namespace WELVAZA.Tests
             Assert.Equal(50, Held(Save.Currencies, Game.Coin));
 
             Save.Inventory.CreateItemAmounts(Pot);
-            Run("click Eino", "click DialogueContinueButton", "wait 0.2", "click DialogueContinueButton", "wait 1");
+            Run("click Juttele", "click DialogueContinueButton", "wait 0.2", "click DialogueContinueButton", "wait 1");
             Assert.Contains("EpicMomentText \"Eino on kiitollinen!\"", Screen());
             Assert.DoesNotContain("DialogueText", Screen());
             Assert.DoesNotContain("EinoQuestIndicator", Screen());
             Assert.Contains("VilmaQuestIndicator \"!\"", Screen());
             Assert.Equal((0, 70), (Held(Save.Inventory, Game.FlowerPot), Held(Save.Currencies, Game.Coin)));
-            Run("click EpicMomentButton", "click Eino");
+            Run("click EpicMomentButton", "click Juttele");
             Assert.Contains("DialogueText \"Eino: Kukkaruukku sopii puutarhaan täydellisesti, kiitos!\"", Screen());
         }
 

@@ -86,7 +86,7 @@ namespace WELVAZA.Tests
             Assert.Equal(GameObject.Find("VilmaTeleport").transform.position, GameObject.FindWithTag("Player").transform.position);
             Assert.DoesNotContain("MendedRobot", Screen());
 
-            Run("click Vilma");
+            Run("wait 0.1", "click Juttele");
             Assert.Contains("DialogueText \"Vilma: Hei! Toisitko minulle kaksi metallia?", Screen());
             Run("click DialogueContinueButton", "wait 1");
             Assert.Contains("EpicMomentText \"Vilma on kiitollinen!\"", Screen());
@@ -103,7 +103,7 @@ namespace WELVAZA.Tests
             Assert.Single(done.CompletionDateTimes);
             Run("input Quests", "wait 1", "click VilmaQuestItem", "wait 1");
             Assert.DoesNotContain("QuestName", Screen());
-            Run("click Vilma");
+            Run("input Move -1,0", "wait 2", "input Move 0,0", "input Interact", "click Juttele");
             Assert.Contains("DialogueText \"Vilma: Robotti toimii taas, kiitos!\"", Screen());
         }
 

@@ -15,7 +15,7 @@ namespace WELVAZA.Tests
         {
             StartGame();
             Assert.Contains("TaskIndicator \"!\"", Screen());
-            Run("click TaskGiverButton", "wait 0.1");
+            Run("input Move 0,1", "wait 1.5", "input Move 0,0", "click Juttele", "wait 0.1");
             Assert.Contains("DialogueText \"Robo: Vastaa ennen kuin aika loppuu!\"", Screen());
             Assert.DoesNotContain("PhoneButton", Screen());
             Run("click DialogueContinueButton", "wait 1");
