@@ -11,6 +11,7 @@ namespace WELVAZA.Host
             var page = Obj<ManagementUISettingsPage>("SettingsPage", tabs);
             page.SceneManagement = Scenes;
             page.MainMenuScene = MainMenu;
+            page.Networking = Networking;
             Button("ExitGameButton", page.transform, "Lopeta peli", page.ExitGame);
             Button("MainMenuButton", page.transform, "Päävalikkoon", page.MainMenu);
             return page;
