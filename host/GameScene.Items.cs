@@ -64,12 +64,13 @@ namespace WELVAZA.Host
             Settings.ItemTypes = new[] { ItemType("resource", "Materiaali"), ItemType("recipe", "Ohje"), ItemType("placeable", "Sisustus") };
             Settings.ActionEnergySettings = Asset<ActionEnergySettings>("ActionEnergySettings");
 
-            // Every player has the shop's goods; the one who has played holds coins, a crafting
-            // token and three metals.
+            // Every player has the shop's goods and the coin and the crafting token as fixed currency
+            // entries, which stay at 0; the one who has played holds 50 coins, a token and three metals.
             foreach (PlayerGameSave save in Settings.GameSaveTemplates)
                 save.PhoneShop.ItemValues.AddRange(new[] { new ResourceItemValue(Metal), new ResourceItemValue(ToolScroll) });
+            Settings.GameSaveTemplates[0].Currencies.ItemValues.AddRange(new[] { new ResourceItemValue(Coin, 0, true), new ResourceItemValue(CraftingToken, 0, true) });
             PlayerGameSave played = Settings.GameSaveTemplates[1];
-            played.Currencies.ItemValues.AddRange(new[] { new ResourceItemValue(Coin, 50), new ResourceItemValue(CraftingToken, 1) });
+            played.Currencies.ItemValues.AddRange(new[] { new ResourceItemValue(Coin, 50, true), new ResourceItemValue(CraftingToken, 1, true) });
             played.Inventory.ItemValues.Add(new ResourceItemValue(Metal, 3));
             SetupItemApps();
         }

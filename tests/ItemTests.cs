@@ -61,7 +61,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void E3_AnItemIsBoughtAndOneSoldAndTheCurrencyDisplayFollows()
+        public void E3_ItemsAreBoughtAndSoldTheCurrencyDisplayFollowsToZeroAndAtZeroAPurchaseIsRefusedAndARewardReachesTheCoins()
         {
             StartPlayed();
             Assert.Contains("CoinDisplayText \"50\"", Screen());
@@ -69,10 +69,20 @@ namespace WELVAZA.Tests
             Run("click Metalli", "wait 1", "click PhoneBuyButton", "wait 0.1");
             Assert.Contains("\"Metalli ostettu 10 kolikolla.\"", Screen());
             Assert.Contains("CoinDisplayText \"40\"", Screen());
-            Run("click ClosePhoneButton", "wait 1", "input Shop", "wait 1", "click ShopSellTabButton", "wait 1", "click Metalli", "wait 1", "click ShopSellButton", "wait 0.1");
+            Run("click ClosePhoneButton", "wait 1", "input Shop", "wait 1", "click Työkaluohje", "wait 1", "click ShopBuyButton", "wait 1", "click ShopBuyButton", "wait 0.1");
+            Assert.Contains("CoinDisplayText \"0\"", Screen());
+            float energy = Save.Energy.CurrentEnergy;
+            Run("click Metalli", "wait 1", "click ShopBuyButton", "wait 0.1");
+            Assert.Contains("\"Sinulla ei ole 10 kolikkoa.\"", Screen());
+            Assert.Equal((4, energy), (Held(Save.Inventory, Game.Metal), Save.Energy.CurrentEnergy));
+
+            Run("click ManagementCloseButton", "wait 1", "input Quests", "wait 1", "click VilmaQuestItem", "wait 1", "click StartQuestButton", "wait 1.1",
+                "click Juttele", "click DialogueContinueButton", "wait 1", "click EpicMomentButton");
+            Assert.Contains("CoinDisplayText \"30\"", Screen());
+            Assert.Equal(0, Held(Save.Inventory, Game.Coin));
+            Run("input Shop", "wait 1", "click ShopSellTabButton", "wait 1", "click Metalli", "wait 1", "click ShopSellButton", "wait 0.1");
             Assert.Contains("\"Metalli myyty 5 kolikolla.\"", Screen());
-            Assert.Contains("CoinDisplayText \"45\"", Screen());
-            Assert.Equal(3, Held(Save.Inventory, Game.Metal));
+            Assert.Contains("CoinDisplayText \"35\"", Screen());
         }
 
         [Fact]

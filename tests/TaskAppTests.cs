@@ -59,7 +59,7 @@ namespace WELVAZA.Tests
             StartGame();
             OpenApp("Tehtävät");
             Run("click 4", "wait 3");
-            Assert.Empty(Game.SaveManager.CurrentPlayerSave.Currencies.ItemValues);
+            Assert.Equal(0, Game.SaveManager.CurrentPlayerSave.Currencies.ItemValues.Single(v => v.Item == Game.Coin).Amount);
             Run("click 6", "wait 3");
             Assert.Equal(10, Game.SaveManager.CurrentPlayerSave.Currencies.ItemValues.Single(v => v.Item == Game.Coin).Amount);
         }

@@ -126,7 +126,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void Rewards_ThresholdsAreReachedAtOrBelowTheScoreAndAnUnheldCurrencyGoesToTheInventory()
+        public void Rewards_ThresholdsAreReachedAtOrBelowTheScoreAndACoinRewardAtZeroReachesTheCoins()
         {
             StartGame();
             var unit = Game.BenchNode.Content.WorldTaskSequence.Sequence[1];
@@ -148,10 +148,7 @@ namespace WELVAZA.Tests
 
             PlayerGameSave save = Game.SaveManager.CurrentPlayerSave;
             Game.PlayerActions.DialogueWorldTaskSequenceRewardGained(unit.Rewards[0]);
-            Assert.Equal(5, Amount(save.Inventory, Game.Coin));
-            save.Currencies.CreateItemAmounts(new[] { new TransformationItemAmount { Item = Game.Coin, Amount = 1 } });
-            Game.PlayerActions.DialogueWorldTaskSequenceRewardGained(unit.Rewards[0]);
-            Assert.Equal(6, Amount(save.Currencies, Game.Coin));
+            Assert.Equal((5, 0), (Amount(save.Currencies, Game.Coin), Amount(save.Inventory, Game.Coin)));
         }
 
         [Fact]
