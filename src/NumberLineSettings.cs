@@ -30,7 +30,6 @@ namespace WELVAZA
         /// <summary>
         /// X and Y hold the operands; only division uses Y, to tell full boxes from the remainder.
         /// </summary>
-        [System.Serializable]
         public struct NumberLineRow
         {
             public ComputationType Type;

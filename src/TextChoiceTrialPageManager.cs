@@ -9,8 +9,6 @@ namespace WELVAZA
 
         public override void DeInit()
         {
-            // The base teardown de-inits and destroys the text content and the choice input once
-            // the hide transition has run; destroying them here first broke that teardown.
             base.DeInit();
         }
     }

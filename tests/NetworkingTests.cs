@@ -1,5 +1,6 @@
 using System.Linq;
 using WELVAZA.Host;
+using WELVAZA.Stubs;
 using Xunit;
 
 namespace WELVAZA.Tests
@@ -15,7 +16,10 @@ namespace WELVAZA.Tests
             Run("click 6", "wait 3");
             Assert.Equal("2 • 3", server.TrialPerformances.Single(p => p.Correct).Trial);
             Run("wait 30");
-            Assert.Contains("\"Amount\":10", server.Players.Single(p => p.Id == id).GameData);
+            GameServer.Player saved = server.Players.Single(p => p.Id == id);
+            Assert.Contains("\"Amount\":10", saved.GameData);
+            Assert.Contains("\"_node\":{\"instanceID\":", saved.AdaptationData);
+            Assert.True(saved.GameData.Length + saved.AdaptationData.Length < 20000);
 
             string url = Game.Settings.ApiUrl;
             Game.Settings.ApiUrl = FreeUrl();

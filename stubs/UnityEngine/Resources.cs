@@ -1,12 +1,14 @@
 // Stand-in for Unity's Resources, SceneManager and JsonUtility. Resources.Load returns the assets
 // that the host registered under that name; scenes are built by the host's builders; JsonUtility
-// follows Unity's rules (public and [SerializeField] fields, no properties, no dictionaries).
+// follows Unity's rules (public and [SerializeField] fields, no properties, no dictionaries; a field
+// that refers to a Unity object is written as {"instanceID":N}, which reads back within the same run).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 using UnityEngine.StandIn;
 
@@ -50,6 +52,33 @@ namespace UnityEngine
         public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
             JsonConvert.PopulateObject(json, objectToOverwrite, settings);
 
+        /// <summary>The objects written by reference, by instance id, for reading them back in this run.</summary>
+        static readonly Dictionary<int, WeakReference<Object>> written = new Dictionary<int, WeakReference<Object>>();
+
+        class ReferenceConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                int id = value is Object o && o ? o.GetInstanceID() : 0;
+                if (id != 0) written[id] = new WeakReference<Object>((Object)value);
+                writer.WriteStartObject();
+                writer.WritePropertyName("instanceID");
+                writer.WriteValue(id);
+                writer.WriteEndObject();
+            }
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                JToken token = JToken.Load(reader);
+                int id = token.Type == JTokenType.Object ? (int?)token["instanceID"] ?? 0 : 0;
+                return written.TryGetValue(id, out WeakReference<Object> r) && r.TryGetTarget(out Object o) && o && objectType.IsInstanceOfType(o) ? o : null;
+            }
+        }
+
+        static readonly ReferenceConverter reference = new ReferenceConverter();
+
         class UnityContractResolver : DefaultContractResolver
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType) =>
@@ -59,6 +88,10 @@ namespace UnityEngine
             {
                 JsonProperty p = base.CreateProperty(member, memberSerialization);
                 p.Readable = p.Writable = true;
+                Type element = p.PropertyType.IsArray ? p.PropertyType.GetElementType()
+                    : p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(List<>) ? p.PropertyType.GetGenericArguments()[0] : null;
+                if (reference.CanConvert(p.PropertyType)) p.Converter = reference;
+                else if (element != null && reference.CanConvert(element)) p.ItemConverter = reference;
                 return p;
             }
 
