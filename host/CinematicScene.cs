@@ -6,8 +6,8 @@ namespace WELVAZA.Host
 {
     /// <summary>
     /// The start cinematic that a new player sees: three frames (pictures that fade in), the second
-    /// with Robo's dialogue, the others with the continue button (the first after two seconds);
-    /// after the last the screen fills and the game scene loads.
+    /// with Robo's dialogue, the others with the continue button (the first after two seconds),
+    /// which hides when clicked; after the last the screen fills and the game scene loads.
     /// </summary>
     public static partial class Game
     {
@@ -20,6 +20,7 @@ namespace WELVAZA.Host
             manager.FrameRoot = Obj("Frames", manager.CinematicRoot.transform);
             manager.ContinueButton = Button("CinematicContinueButton", manager.CinematicRoot.transform, "Jatka", manager.OnCinematicContinue);
             manager.ContinueButton.gameObject.SetActive(false);
+            manager.ContinueButton.onClick.AddListener(() => manager.SetContinueButtonState(false));
             manager.CurrentSequence = Asset<CinematicSequence>("AloitusElokuva", s => s.Frames = new[]
             {
                 Frame("Saari", null, 2), Frame("Robo", "AloitusDialogi", 0), Frame("Kone", null, 0),

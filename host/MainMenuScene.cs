@@ -8,8 +8,9 @@ namespace WELVAZA.Host
 {
     /// <summary>
     /// The main menu: its screens (log in, sign up, user, delete account, player list, new player,
-    /// loading, version), the networking manager with its console logger, the on-screen console,
-    /// the connection-error modal, and the player-list item prefab whose events reach the menu.
+    /// loading, version), the networking manager with its console logger, the on-screen console
+    /// (where the menu's request failures show), and the player-list item prefab whose events
+    /// reach the menu.
     /// </summary>
     public static partial class Game
     {
@@ -90,16 +91,6 @@ namespace WELVAZA.Host
             Text("LoadingText", loading.transform, "Ladataan...");
             var version = Screen("VersionScreen");
 
-            var modal = Obj<ConnectionErrorModal>("ConnectionErrorModal", canvas);
-            modal.NetworkingManager = net;
-            modal.Blocker = Obj("ErrorBlocker", modal.transform).Inactive();
-            Text("ErrorText", modal.Blocker.transform, "Yhteys palvelimeen ei onnistunut.");
-            modal.Buttons = new[]
-            {
-                Button("RetryButton", modal.Blocker.transform, "Yritä uudelleen", modal.OnRetryButtonPressed),
-                Button("CloseButton", modal.Blocker.transform, "Sulje peli", modal.OnCloseButtonPressed),
-            };
-            modal.gameObject.Listen(net.RequestErrorEvent, t => t.StringStringEvent.AddListener((error, text) => modal.OnRequestError()));
             ConsoleLines(canvas);
 
             menu.NetworkingManager = net;

@@ -20,6 +20,7 @@ namespace WELVAZA.Tests
             Assert.DoesNotContain("Saari", Screen());
             Assert.Contains("FrameRobo(Clone) [image Robo]", Screen());
             Assert.Contains("DialogueText \"Robo: Hei! Minä olen Robo.\"", Screen());
+            Assert.DoesNotContain("CinematicContinueButton", Screen());
             Run("click DialogueContinueButton", "click DialogueContinueButton", "wait 2");
             Assert.Contains("FrameKone(Clone) [image Kone]", Screen());
             Assert.DoesNotContain("DialogueText", Screen());

@@ -31,9 +31,9 @@ namespace WELVAZA.Tests
             Load(Game.MainMenu);
             Run("wait 1", "type EmailInput a@b.fi", "type PasswordInput vaara", "click LogInButton", "wait 1");
             Assert.Contains("ConsoleTextLine(Clone) \"Kirjautuminen ei onnistunut!\"", Screen());
-            Assert.Contains("ErrorText \"Yhteys palvelimeen ei onnistunut.\"", Screen());
+            Assert.DoesNotContain("RetryButton", Screen());
             Assert.Contains("LogInButton", Screen());
-            Run("click RetryButton", "type PasswordInput salasana", "click LogInButton", "wait 1");
+            Run("type PasswordInput salasana", "click LogInButton", "wait 1");
             Assert.Contains("PlayerName \"Palvelin\"", Screen());
             Assert.Contains("UserButton [button] [image]\n  Label \"a@b.fi\"", Screen());
         }
@@ -73,10 +73,10 @@ namespace WELVAZA.Tests
 
             Server.StopAsync().Wait();
             CreatePlayer("Liisa");
-            Assert.Contains("ErrorText", Screen());
+            Assert.Contains("\"Pelaajan luominen ei onnistunut!\"", Screen());
             Assert.Contains("LogInButton", Screen());
             Assert.DoesNotContain(PersistentDataManager.Instance.GameData.PlayerInfos, p => p.PlayerName == "Liisa");
-            Run("click RetryButton", "click LogInBackButton");
+            Run("click LogInBackButton");
             CreatePlayer("Liisa");
             Assert.Contains("PlayerName \"Liisa\"", Screen());
             Assert.DoesNotContain("PlayerName \"Pekka\"", Screen());
