@@ -63,6 +63,9 @@ namespace WELVAZA.Host
             content.AddComponent<MQSiContentManager>().QuantityGrid = Grids(content.transform, true);
             type = TrialType<MQSiTrialPageManager>("MQSi", content, ChoiceInput<MQSiInputManager>("MQSiInput", ItemButton<MQSiItemButton>("MQSiItemButton", ""), true), Line<MQSiNumberLine>());
             Serve("MQSi", type, "", Choices(Item("2 • 3", "3", "3"), "2 • 4", "3 • 3"));
+            // The task app's choice trials (a product among plain numbers) show the same line: the
+            // correct amount, and the chosen one after a wrong answer.
+            Game.ChoiceTrialType.NumberLine = type.NumberLine;
 
             type = TrialType<DSQTrialPageManager>("DSQ", TextContent<DSQContentManager>("DSQContent"),
                 ChoiceInput<DSQInputManager>("DSQInput", ItemButton<DSQItemButton>("DSQItemButton", null, b => b.QuantityGrid = DivisionGrid(b.transform)), true));

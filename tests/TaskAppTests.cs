@@ -26,12 +26,14 @@ namespace WELVAZA.Tests
             Assert.Contains("TrialText \"2 • 3\"", Screen());
             Run("click 6");
             Assert.Equal(Color.green, Feedback());
+            Assert.Contains("LabelText \"6\"", Screen());
             Assert.Contains("ItemButton(Clone) [button, disabled]", Screen());
             Run("wait 3");
             Assert.Contains("TrialText \"2 • 3\"", Screen());
             Assert.DoesNotContain("disabled", Screen());
             Run("click 4");
             Assert.Equal(Color.red, Feedback());
+            Assert.Contains("LabelText \"4\"", Screen());
             var recorded = PersistentDataManager.Instance.CurrentPlayerTrialData.TrialPerformances;
             Assert.Equal(new[] { true, false }, recorded.Select(p => p.FirstAnswerCorrect));
             Run("wait 3");
