@@ -26,9 +26,13 @@ namespace WELVAZA.Host
             Button("SimulateCorrectButton", simulator.transform, "Simuloi oikein", () => simulator.Answer(true));
             Button("SimulateWrongButton", simulator.transform, "Simuloi väärin", () => simulator.Answer(false));
 
-            GameObject panel = Obj("AdaptationVisualizer", debug).Inactive();
-            Button("ShowVisualizerButton", debug, "Adaptaatiopuu", () => panel.SetActive(true));
-            Button("HideVisualizerButton", panel.transform, "Piilota puu", () => panel.SetActive(false));
+            // The panel stays active and is hidden by its canvas group, so that the tree's nodes hear
+            // every update of the adaptation manager (the first one too) while it is closed.
+            var panel = Obj<CanvasGroup>("AdaptationVisualizer", debug);
+            void Show(bool shown) => panel.alpha = (panel.interactable = panel.blocksRaycasts = shown) ? 1 : 0;
+            Show(false);
+            Button("ShowVisualizerButton", debug, "Adaptaatiopuu", () => Show(true));
+            Button("HideVisualizerButton", panel.transform, "Piilota puu", () => Show(false));
             var visualizer = AdaptationGroup.Add<AdaptationVisualizer>(v =>
             {
                 v.AdaptationTreeRootObject = Obj("AdaptationTree", panel.transform);

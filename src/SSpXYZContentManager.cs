@@ -21,10 +21,12 @@ namespace WELVAZA
 
         /// <summary>
         /// Builds a one-input answer holding the correct item and shows it as if the child had
-        /// entered it. The timestamp is default(DateTime).
+        /// entered it, in the sub-trial's field where the trial has one. The timestamp is
+        /// default(DateTime).
         /// </summary>
         public void OnForceCorrect(Trial trial)
         {
+            if (trial.SubTrials?.Length > 0) trial = trial.SubTrials[0];
             var answer = new TrialAnswer();
             answer.AddTrialAnswerInput(trial.Correct, new System.DateTime());
             PositionalInput.OnTrialAnswerInputRegistered(trial, answer);

@@ -22,8 +22,10 @@ namespace WELVAZA
         {
             string latestAnswer = null;
             StringBuilder sb = new();
+            // Where the trial has a sub-trial, the child's inputs and their grading are the sub-trial's.
+            TrialAnswer latest = (perf.SubTrialPerformances?.FirstOrDefault() ?? perf).LatestAnswer;
             // Each input is one typed character or item, so inputs 1 and 2 concatenate to "12".
-            foreach (TrialAnswerInput input in perf.LatestAnswer.Inputs)
+            foreach (TrialAnswerInput input in latest.Inputs)
             {
                 sb.Append(input.Item.Content);
             }
@@ -60,7 +62,7 @@ namespace WELVAZA
 
             List<NumberLineSettings.NumberLineRow> rows = new List<NumberLineSettings.NumberLineRow>();
 
-            var correct = perf.LatestAnswer.Correct;
+            var correct = latest.Correct;
             // Exactly one multiplication dot marks a multiplication task; anything else falls
             // through to the division check.
             if (perf.Trial.Content.Split(new char[] { '•', '·' }).Length == 2)
@@ -123,7 +125,7 @@ namespace WELVAZA
 
                 NumberLineSettings settings = new NumberLineSettings(rows, NumberLineSettings.ComputationType.Multiplication);
 
-                var dispTime = perf.LatestAnswer.Correct ? DisplayTime : IncorrectDisplayTime;
+                var dispTime = latest.Correct ? DisplayTime : IncorrectDisplayTime;
                 if (DisplayNumberLineForSecondsEvent != null)
                 {
                     DisplayNumberLineForSecondsEvent.Raise(settings, useDisplayTime ? dispTime : -1);
@@ -174,7 +176,7 @@ namespace WELVAZA
 
                 NumberLineSettings settings = new NumberLineSettings(rows, NumberLineSettings.ComputationType.Division);
 
-                var dispTime = perf.LatestAnswer.Correct ? DisplayTime : IncorrectDisplayTime;
+                var dispTime = latest.Correct ? DisplayTime : IncorrectDisplayTime;
                 if (DisplayNumberLineForSecondsEvent != null)
                 {
                     DisplayNumberLineForSecondsEvent.Raise(settings, useDisplayTime ? dispTime : -1);

@@ -78,15 +78,17 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P7_TheDebugWindowListsOpenLeavesTheVisualizerColoursNodesAndShowsDetails()
+        public void P7_TheDebugWindowListsOpenLeavesTheVisualizerShowsTheCurrentStatesColoursNodesAndShowsDetails()
         {
             StartGame();
             Run("click SimulateWrongButton", "click SimulateCorrectButton");
             Assert.Contains("Kertolasku2 (0.5) 1/2 <br></size>", DebugWindow());
-            Run("click Adaptaatiopuu", "wait 0.1", "click SimulateWrongButton");
-            Assert.Contains("NodeProgress \"0, 1/3\"", Screen());
+            Run("click Adaptaatiopuu", "wait 0.1");
+            Assert.Contains("NodeName \"Kertolasku2\"\n  NodeProgress \"0.5, 1/2\"", Screen());
             var nodes = Object.FindObjectsOfType<AdaptationVisualizerNode>();
             Assert.Equal(Color.gray, nodes.Single(n => n.Node == Game.NodeBy3).Background.color);
+            Run("click SimulateWrongButton");
+            Assert.Contains("NodeProgress \"0, 1/3\"", Screen());
             Run("click Kertolasku3", "wait 0.1");
             Assert.Contains("NodeDetailName \"Kertolasku3\"", Screen());
             Assert.Contains("ConditionText \"Kertolasku2: 0.75\"", Screen());

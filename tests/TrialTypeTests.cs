@@ -123,12 +123,18 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P3_SSpXYZWithSubTrials_EndsOnceAndAWrongAnswerWaitsForTheRightOne()
+        public void P3_SSpXYZWithSubTrials_EndsOnceAndAWrongAnswerWaitsForTheRightOneAndTheNumberLineShowsTheSubTrialsAnswer()
         {
             Serve("SSpXYZ osatehtävin");
-            Run("click 3", "click Vastaa", "wait 3", "click 5", "click Vastaa", "wait 2");
+            Run("click 3", "click Vastaa", "wait 0.3");
+            Assert.Equal(1, Count(Screen(), "LabelText \"<color=#FB923D>3</color> · <#588EBE>4\""));
+            Assert.Equal(1, Count(Screen(), "LabelText"));
+            Run("wait 3", "click 5", "click Vastaa", "wait 2");
+            Assert.Contains("LabelText \"<color=#FB923D>5</color> · <#588EBE>4\"", Screen());
             Assert.Contains("ForceCorrectButton [button]", Screen());
-            Run("click 3", "wait 3");
+            Run("click 3");
+            Assert.Contains("AnswerText \"3\"", Screen());
+            Run("wait 3");
             Assert.Equal(new[] { true, false }, Recorded());
             Assert.DoesNotContain("[exception]", Log.ToString());
         }
