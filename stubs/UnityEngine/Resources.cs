@@ -52,9 +52,7 @@ namespace UnityEngine
         public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
             JsonConvert.PopulateObject(json, objectToOverwrite, settings);
 
-        /// <summary>The objects written by reference, by instance id, for reading them back in this run.</summary>
-        static readonly Dictionary<int, WeakReference<Object>> written = new Dictionary<int, WeakReference<Object>>();
-
+        /// <summary>A reference by instance id; it reads back to the live asset, object or component of that id.</summary>
         class ReferenceConverter : JsonConverter
         {
             public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
@@ -62,7 +60,6 @@ namespace UnityEngine
             public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
             {
                 int id = value is Object o && o ? o.GetInstanceID() : 0;
-                if (id != 0) written[id] = new WeakReference<Object>((Object)value);
                 writer.WriteStartObject();
                 writer.WritePropertyName("instanceID");
                 writer.WriteValue(id);
@@ -73,7 +70,9 @@ namespace UnityEngine
             {
                 JToken token = JToken.Load(reader);
                 int id = token.Type == JTokenType.Object ? (int?)token["instanceID"] ?? 0 : 0;
-                return written.TryGetValue(id, out WeakReference<Object> r) && r.TryGetTarget(out Object o) && o && objectType.IsInstanceOfType(o) ? o : null;
+                if (id == 0) return null;
+                return Player.Assets.Concat<Object>(Player.Objects).Concat(Player.Objects.SelectMany(g => g.components))
+                    .FirstOrDefault(o => o.GetInstanceID() == id && objectType.IsInstanceOfType(o));
             }
         }
 
