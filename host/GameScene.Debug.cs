@@ -29,7 +29,11 @@ namespace WELVAZA.Host
             // The panel stays active and is hidden by its canvas group, so that the tree's nodes hear
             // every update of the adaptation manager (the first one too) while it is closed.
             var panel = Obj<CanvasGroup>("AdaptationVisualizer", debug);
-            void Show(bool shown) => panel.alpha = (panel.interactable = panel.blocksRaycasts = shown) ? 1 : 0;
+            void Show(bool shown)
+            {
+                panel.alpha = shown ? 1 : 0;
+                panel.interactable = panel.blocksRaycasts = shown;
+            }
             Show(false);
             Button("ShowVisualizerButton", debug, "Adaptaatiopuu", () => Show(true));
             Button("HideVisualizerButton", panel.transform, "Piilota puu", () => Show(false));
