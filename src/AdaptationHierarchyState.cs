@@ -54,7 +54,7 @@ namespace WELVAZA
         // Get the next content and update
         public AdaptationNodeContent GetContentAndUpdate()
         {
-            var content = _nextContent;
+            var content = NextContent;
             _nextContent = _rootNode.GetContent(_adaptationManager);
             return content;
         }
