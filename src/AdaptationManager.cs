@@ -146,9 +146,8 @@ namespace WELVAZA
             }
 
             int trialAmount = 0;
-            // ChildNodes is iterated before the null check below, so a node whose ChildNodes is
-            // null throws here.
-            foreach (AdaptationNode childNode in rootNode.ChildNodes)
+            // A node whose ChildNodes is null is treated as having no children.
+            foreach (AdaptationNode childNode in rootNode.ChildNodes ?? new AdaptationNode[0])
             {
                 CreateAdaptationNodeStates(childNode);
                 trialAmount += NodeStates[childNode.Id].TrialAmount;
