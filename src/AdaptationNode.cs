@@ -50,7 +50,8 @@ namespace WELVAZA
                 {
                     foreach (var condition in OpenConditions)
                     {
-                        // A null condition entry throws here, although IsOpen skips such entries.
+                        // Null condition entries are skipped, as in IsOpen.
+                        if (condition == null) continue;
                         nodes.Add(condition.GetConditionNode());
                     }    
                 }
@@ -58,6 +59,7 @@ namespace WELVAZA
                 {
                     foreach (var condition in CloseConditions)
                     {
+                        if (condition == null) continue;
                         nodes.Add(condition.GetConditionNode());
                     }
                 }
