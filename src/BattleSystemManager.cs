@@ -44,6 +44,7 @@ namespace WELVAZA {
         public void StartBattle() {
             StartUIRoot.SetActive(false);
 
+            StopAllCoroutines();
             BattleActive = true;
 
             foreach (var button in _buttons)
@@ -114,7 +115,7 @@ namespace WELVAZA {
                 var ability = EnemyCharacter.Abilities[Random.Range(0, EnemyCharacter.Abilities.Length)];
 
                 // If the enemy cannot afford the picked ability, this turn is skipped.
-                if (_currentEnemyEnergy > ability.EnergyCost && BattleAbilityUsedEvent != null) {
+                if (BattleActive && _currentEnemyEnergy > ability.EnergyCost && BattleAbilityUsedEvent != null) {
                     BattleAbilityUsedEvent.Raise(EnemyCharacter, ability);
                 }
 
