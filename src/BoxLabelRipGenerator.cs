@@ -55,9 +55,9 @@ namespace WELVAZA
                 }
                 else
                 {
-                    // The vertical case uses height for the x offset as well.
+                    // The vertical case uses width for the x offset.
                     childTransform.anchoredPosition = new Vector2(
-                        (parentTransform.rect.height / 2) * (TopOrRight ? 1 : -1),
+                        (parentTransform.rect.width / 2) * (TopOrRight ? 1 : -1),
                             UnityEngine.Random.Range(-parentTransform.rect.height / 2, parentTransform.rect.height / 2));
                 }
                 childTransform.eulerAngles = Vector3.forward * Rotation;
