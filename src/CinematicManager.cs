@@ -98,9 +98,11 @@ namespace WELVAZA {
         }
 
         public IEnumerator OnCinematicEndRoutine() {
-            ScreenTransition.FillTransition();
-            yield return
-                new WaitForSeconds(ScreenTransition.TransitionTime);
+            if (ScreenTransition != null) {
+                ScreenTransition.FillTransition();
+                yield return
+                    new WaitForSeconds(ScreenTransition.TransitionTime);
+            }
 
             CinematicRoot.SetActive(false);
             // Resetting the index lets the cinematic play again from the start.
