@@ -48,17 +48,20 @@ namespace WELVAZA
                 // the ingredients.
                 var craftTransform = ItemValue.Item.HasTransformationTargetType(typeof(ResourceItem));
 
-                bool hasIngredients = PlayerSaveManager.CurrentPlayerSave.Inventory.HasRequiredItemAmounts(craftTransform.SourceItems);
-                // Green when the inventory holds every ingredient amount, red otherwise.
-                IngredientsText.color = hasIngredients ? Color.green : Color.red;
-
-                foreach (var source in craftTransform.SourceItems)
+                if (craftTransform != null)
                 {
-                    var resource = source.Item as ResourceItem;
+                    bool hasIngredients = PlayerSaveManager.CurrentPlayerSave.Inventory.HasRequiredItemAmounts(craftTransform.SourceItems);
+                    // Green when the inventory holds every ingredient amount, red otherwise.
+                    IngredientsText.color = hasIngredients ? Color.green : Color.red;
 
-                    // Text is appended, so each ingredient adds one "Name: amount" line, e.g.
-                    // "Wood: 3".
-                    IngredientsText.text += $"{resource.DisplayName}: {source.Amount}\n";
+                    foreach (var source in craftTransform.SourceItems)
+                    {
+                        var resource = source.Item as ResourceItem;
+
+                        // Text is appended, so each ingredient adds one "Name: amount" line, e.g.
+                        // "Wood: 3".
+                        IngredientsText.text += $"{resource.DisplayName}: {source.Amount}\n";
+                    }
                 }
             }
 
