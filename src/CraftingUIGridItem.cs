@@ -79,12 +79,12 @@ namespace WELVAZA
             
             
             // The rarity comes from the first target item, which is cast to ResourceItem; a target
-            // that is not a ResourceItem gives null and throws on Rarity.
+            // that is not a ResourceItem leaves the rarity null.
             var targetItems = ItemValue.Item.Transformations?[0]?.TargetItems;
             ItemRarity rarity = null;
             if (targetItems != null && targetItems.Length > 0)
             {
-                rarity = (targetItems[0].Item as ResourceItem).Rarity;
+                rarity = (targetItems[0].Item as ResourceItem)?.Rarity;
             }
             if (rarity != null && RarityIndicators != null && RarityIndicators.Length > 0)
             {
