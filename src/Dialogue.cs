@@ -118,8 +118,8 @@ namespace WELVAZA
 
                     if (content != null && content.WorldTaskSequence != null)
                     {
-                        // This path raises in the same frame the command runs, unlike the keyed
-                        // path below.
+                        //Wait 1 frame so that dialogue is fully closed, as the keyed path below does.
+                        yield return null;
                         StartDialogueWorldTaskSequenceEvent.Raise(content.WorldTaskSequence);
                     }
                 }
