@@ -117,9 +117,12 @@ namespace WELVAZA {
             DialogueStartedEvent?.Raise();
 
             var dialogueName = _dialogueQueue.Dequeue();
-            // An empty name is taken off the queue but nothing starts, though the start event was
-            // already raised.
-            if (string.IsNullOrEmpty(dialogueName)) { return; }
+            // An empty name is taken off the queue and nothing starts, so the dialogue is ended at
+            // once.
+            if (string.IsNullOrEmpty(dialogueName)) {
+                OnDialogueComplete();
+                return;
+            }
 
             DialogueRunner.StartDialogue(dialogueName);
         }
