@@ -187,8 +187,8 @@ namespace WELVAZA
                 }
             }
 
-            // Division shows z divided by x equals y. The other branch reads both contents
-            // directly, so x and y must not be null there.
+            // Division shows z divided by x equals y. Both branches read x's content directly, so x
+            // must not be null.
             if (_operationType == "division")
             {
                 string result = y == null ? "_" : y.Content;
@@ -196,7 +196,7 @@ namespace WELVAZA
             }
             else 
             {
-                Label.text = "<color=#E15E0F>" + x.Content + "</color> • <color=#3F94FA>" + y.Content + "</color>";
+                Label.text = "<color=#E15E0F>" + x.Content + "</color> • <color=#3F94FA>" + (y == null ? "_" : y.Content) + "</color>";
             }
         }
 
