@@ -78,7 +78,7 @@ namespace WELVAZA
             _xIndex = 0;
             // y starts unselected; the first press of "y" plus moves it to index 0.
             _yIndex = -1;
-            // Answer button starts locked until both factors have been moved.
+            // Answer button starts locked until a y factor has been chosen.
             SetAnswerButtonInteractabilityEvent?.Raise(false);
             _currentAnswer = CreateNewAnswerItem();
             _currentAnswer.Content = GenerateAnswerString();
@@ -114,9 +114,9 @@ namespace WELVAZA
                 _currentAnswer.Items[1] = _yItems[_yIndex];
             }
 
-            // Requires both indices past 0, so the first option of either roller alone never
-            // unlocks the button; the unlock is also never reversed here.
-            if (_xIndex>0 && _yIndex > 0)
+            // Unlocks once a y option has been chosen, since x always holds a valid option;
+            // the unlock is also never reversed here.
+            if (_yIndex >= 0)
             {
                 SetAnswerButtonInteractabilityEvent?.Raise(true);
             }
