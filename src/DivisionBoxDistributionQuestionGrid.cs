@@ -60,9 +60,8 @@ namespace WELVAZA
         {
             // Ten columns up to 50 objects, twenty above that.
             var columns = objectAmount > 50 ? 20 : 10;
-            // Integer division: 17 objects in 10 columns gives 1, and fewer than 10 objects gives
-            // 0, which divides by zero below.
-            var rows = objectAmount / columns;
+            // Rounded up so a partly filled last row still counts, with at least one row.
+            var rows = Mathf.Max(1, (objectAmount + columns - 1) / columns);
 
             var xBounds = _bounds.x - (Grid.padding.horizontal + Grid.spacing.x * (rows - 1));
             var yBounds = _bounds.y - (Grid.padding.vertical + Grid.spacing.y * (columns - 1));
