@@ -86,8 +86,9 @@ namespace WELVAZA {
             var objectIndex = 0;
             for (int i = 0; i < questionObjectRows; i++) {
                 for (int rowLength = x < QuestionGrid.CurrentObjects.Count - objectIndex ? x : QuestionGrid.CurrentObjects.Count - objectIndex, j = 0; j < rowLength; j++) {
-                    // Stops before the last q robots, which stay behind as the remainder.
-                    if (objectIndex >= questionGridObjects.Count-q) {
+                    // Stops before the last q robots, which stay behind as the remainder, or when
+                    // the answer grid is full.
+                    if (objectIndex >= questionGridObjects.Count-q || objectIndex >= answerGridObjects.Count) {
                         break;
                     }
                     // Robots are taken from the end of the question grid, so the low indices
