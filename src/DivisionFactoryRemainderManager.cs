@@ -120,9 +120,9 @@ namespace WELVAZA {
                 _qIndex = isAddition ? Mathf.Min(_qIndex + 1, _qItems.Length - 1) : Mathf.Max(0, _qIndex - 1);
                 _currentAnswer.Items[2] =  _qItems[_qIndex];
             }
-            // Enables only above index 0, so choosing the first remainder option alone does not
-            // enable the button. Once enabled, it is never disabled here.
-            if (_qIndex > 0) {
+            // Enables once any remainder option is chosen, including the first. Once enabled, it is
+            // never disabled here.
+            if (_qIndex >= 0) {
                 SetAnswerButtonInteractabilityEvent?.Raise(true);
             }
             
