@@ -74,6 +74,8 @@ namespace WELVAZA
 
 		public override IEnumerator Hide(float transitionDuration = 0.25f)
 		{
+			// The trial's animation is destroyed once the shrink below has ended.
+			if (_currentAnimation != null) Destroy(_currentAnimation, transitionDuration);
 			// The base Hide routine is created but not iterated here, so only the timed shrink
 			// below runs from this coroutine.
 			_currentAnimation = null;
