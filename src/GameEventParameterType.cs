@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Serialization;
 
@@ -30,9 +31,9 @@ namespace WELVAZA
 
         public String GetCSharpAssemblyTypeName()
         {
-            // Drops every ", UnityEngine" substring, so an assembly qualifier of that name is
-            // removed from the text.
-            return AssemblyTypeName.Replace(", UnityEngine", "");
+            // Drops every ", UnityEngine" qualifier that names exactly that assembly, so an assembly
+            // qualifier of that name is removed from the text.
+            return Regex.Replace(AssemblyTypeName, @", UnityEngine(?![\w.])", "");
         }
 
         private bool ValidateTypeInput()
