@@ -146,8 +146,8 @@ namespace WELVAZA
             placeableCollection.UpdateId();
             foreach (var itemValue in collection.ItemValues)
             {
-                // Only the item is passed to each new entry, as with world nodes.
-                placeableCollection._itemValues.Add(new PlaceableItemValue(itemValue.Item));
+                // Each placeable keeps both its item and its world position.
+                placeableCollection._itemValues.Add(new PlaceableItemValue(itemValue.Item) { Position = itemValue.Position });
             }
             return placeableCollection;
         }
