@@ -157,9 +157,9 @@ namespace WELVAZA
                         cellSize = new Vector2(CellX * _rectTransform.rect.height, CellY * _rectTransform.rect.height);
                         break;
                     case CellSizeSquaring.ByLess:
-                        // When width is not the smaller side, both edges come from CellY times
-                        // height.
-                        cellSize = _rectTransform.rect.width < _rectTransform.rect.height ? new Vector2(CellX * _rectTransform.rect.width, CellY * _rectTransform.rect.height) : new Vector2(CellY * _rectTransform.rect.height, CellY * _rectTransform.rect.height);
+                        // Both edges come from the smaller side, each scaled by its own
+                        // fraction.
+                        cellSize = _rectTransform.rect.width < _rectTransform.rect.height ? new Vector2(CellX * _rectTransform.rect.width, CellY * _rectTransform.rect.width) : new Vector2(CellX * _rectTransform.rect.height, CellY * _rectTransform.rect.height);
                         break;
                 }
             }
