@@ -66,7 +66,7 @@ namespace WELVAZA
             {
                 for (int i = 0; i < RarityIndicators.Length; i++)
                 {
-                    if (rarity.Colors?.Length == 0)
+                    if (rarity.Colors == null || rarity.Colors.Length == 0)
                     {
                         RarityIndicators[i].color = rarity.MainColor;
                     }
@@ -184,7 +184,7 @@ namespace WELVAZA
             {
                 for (int i = 0; i < RarityIndicators.Length; i++)
                 {
-                    if (rarity.Colors?.Length == 0)
+                    if (rarity.Colors == null || rarity.Colors.Length == 0)
                     {
                         RarityIndicators[i].color = rarity.MainColor;
                     }
