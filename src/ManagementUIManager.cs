@@ -132,7 +132,8 @@ namespace WELVAZA {
     public IEnumerator ChangeTabRoutine(int tab) {
       HideItemDetailEvent?.Raise();
       // A world-space y below -1 is taken to mean the panel is off screen.
-      if (transform.position.y < -1) Display();
+      var wasHidden = transform.position.y < -1;
+      if (wasHidden) Display();
       // The lid closes over the first half of the transition, and the tab swap happens while it
       // covers the content.
       if (Lid != null) Lid?.transform.DOScaleY(1, TabTransitionTime/2).SetEase(Ease.OutSine);
@@ -150,7 +151,7 @@ namespace WELVAZA {
 
       // Pressing the button of the tab already shown hides the panel instead of reopening that
       // tab.
-      if (currentlyOn) {
+      if (currentlyOn && !wasHidden) {
         Hide();
         yield break;
       }
