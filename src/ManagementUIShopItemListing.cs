@@ -138,6 +138,8 @@ namespace WELVAZA
         /// </summary>
         public void OnCollectionChange(string collectionId) // refresh if change is appropriate
         {
+            // The event below clears the selection, so it is kept here to be shown again.
+            var selectedItemValue = _selectedItemValue;
             if (ItemValueSelectedEvent != null)
             {
                 ItemValueSelectedEvent.Raise();
@@ -149,7 +151,7 @@ namespace WELVAZA
             }
             
             ResetCollection(CurrentCollection);
-            ItemValueSelected(_selectedItemValue);
+            ItemValueSelected(selectedItemValue);
         }
 
         /// <summary>
@@ -289,6 +291,7 @@ namespace WELVAZA
             }
             else
             {
+                _selectedItemValue = null;
                 if (IsDetailDisplayed(ItemDetail))
                 {
                     ItemDetailPopUpHide(ItemDetail);
