@@ -48,7 +48,7 @@ namespace WELVAZA
         /// </summary>
         public bool CanCreateItemAmounts(TransformationItemAmount[] itemAmounts) {
             foreach (var itemAmount in itemAmounts) {
-                var existingItem = ItemValues.Find(iv => iv.Item.Id == itemAmount.Item.Id);
+                var existingItem = ItemValues.Find(iv => iv.Item != null && iv.Item.Id == itemAmount.Item.Id);
                 if (existingItem != null) return false;
             }
 
