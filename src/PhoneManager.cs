@@ -124,7 +124,7 @@ namespace WELVAZA
                 // at the narrower of the two scales.
                 if (transitions && AppTransition)
                 {
-                    BasePhoneAppManager oldAppManager = currentAppObject.GetComponent<BasePhoneAppManager>();
+                    BasePhoneAppManager oldAppManager = currentAppObject ? currentAppObject.GetComponent<BasePhoneAppManager>() : null;
                     if (oldAppManager)
                     {
                         closedAppScale = oldAppManager.CurrentPhoneScale;
