@@ -33,10 +33,10 @@ namespace WELVAZA
         {
             name = scene;
             Scene = scene;
-            // These collections are ScriptableObjects created with new instead of CreateInstance.
-            WorldDrops = new WorldDropCollection();
-            WorldNodes = new WorldNodeCollection();
-            Placeables = new PlaceableCollection();
+            // These collections are ScriptableObjects created with CreateInstance.
+            WorldDrops = ScriptableObject.CreateInstance<WorldDropCollection>();
+            WorldNodes = ScriptableObject.CreateInstance<WorldNodeCollection>();
+            Placeables = ScriptableObject.CreateInstance<PlaceableCollection>();
         }
 
         /// <summary>
