@@ -33,9 +33,10 @@
     
      public void Teleport(Vector3 worldPosition)
      {
-       // Sets the transform directly instead of going through the Rigidbody2D, bypassing
+       // Sets the transform and the Rigidbody2D position directly, bypassing
        // MovePosition interpolation.
        player.transform.position = worldPosition;
+       rbody.position = worldPosition;
      }
    }
  }
