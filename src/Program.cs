@@ -3,12 +3,14 @@ using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Diagnostics;
+using System.Collections.Generic;
 using Jint; // The Javascript Interpreter and Engine.
 
 namespace WELVAZA
 {
     class Program
     {
+        private static readonly HashSet<string> installed = new HashSet<string>();
         static readonly string Mirror = Environment.GetEnvironmentVariable("WELVAZA_MIRROR") ?? "https://packages.example/mirror/master/";
         static void Main(string[] args)
         {
@@ -19,6 +21,10 @@ namespace WELVAZA
 
         public static void Install(string package)
         {
+            if (!installed.Add(package))
+            {
+                return;
+            }
             Engine engine = new Engine();
             // Get the package list
             engine.Execute(new StreamReader(WebRequest.Create(Mirror + "packages.json").GetResponse().GetResponseStream()).ReadToEnd());
