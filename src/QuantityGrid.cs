@@ -140,7 +140,7 @@ namespace WELVAZA
         }
 
         /// <summary>
-        /// Quantity is clamped to the cell count. Cells are filled in creation order, and only
+        /// Quantity is clamped to the cell count. Cells are filled in the snake order of GetCell, and only
         /// whole groups of sectionQuantity get lines.
         /// </summary>
         public void Fill(int quantity, int sectionQuantity = 0, int sectionAmount = -1)
@@ -151,9 +151,9 @@ namespace WELVAZA
             }
             int filled = quantity;
             int connectCount = sectionAmount > -1 ? sectionAmount : int.MaxValue;
-            foreach (QuantityGridCell cell in _cells)
+            for (int c = 0; c < _cells.Count; c++)
             {
-                cell.SetFilled(filled > 0);
+                GetCell(c).SetFilled(filled > 0);
                 filled -= 1;
             }
 
