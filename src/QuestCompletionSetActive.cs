@@ -41,8 +41,9 @@ namespace WELVAZA
             foreach (var condition in Conditions)
             {
                 QuestValue currentQuestValue = null;
-                // A null quest collection makes this foreach throw.
-                foreach (var questValue in _quests?.QuestValues)
+                // A null quest collection counts as no quest completed.
+                if (_quests != null)
+                foreach (var questValue in _quests.QuestValues)
                 {
                     // Any entry counts as completed, even one whose amount is 0.
                     if (questValue.Quest == condition.Quest)
