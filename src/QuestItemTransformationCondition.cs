@@ -43,8 +43,8 @@ namespace WELVAZA
             // Check the quests list if the requested quest exists
             foreach (var questValue in questValues)
             {
-                // Only the first matching entry decides the result. A quest with no entry fails
-                // even when QuestCompleted is false.
+                // Only the first matching entry decides the result. A quest with no entry counts
+                // as never completed.
                 if (questValue.Quest == Quest)
                 {
                     // If the quest is required to be completed
@@ -59,8 +59,8 @@ namespace WELVAZA
                 }
             }
 
-            // Condition not satisfied by default
-            return false;
+            // No entry means the quest has never been completed
+            return !QuestCompleted;
         }
     }
 }
