@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using WELVAZA;
 using UnityEngine;
 using UnityEngine.AI;
@@ -104,13 +105,13 @@ namespace WELVAZA
       }
 
       // check requirements for starting the quest
-      var sourceItemAmounts = quest.Transformations?[0]?.SourceItems;
+      var sourceItemAmounts = quest.Transformations?.FirstOrDefault()?.SourceItems;
 
       var notEnoughOrWrongItems = new List<TransformationItemAmount>();
       var currencyItems = new List<TransformationItemAmount>();
       // Items that match a currency go to the currency check; everything else is checked against
       // the inventory.
-      foreach (var itemAmont in sourceItemAmounts)
+      foreach (var itemAmont in sourceItemAmounts ?? Enumerable.Empty<TransformationItemAmount>())
       {
         bool isCurrency = false;
         foreach (var ivCurrency in _playerSave.Currencies.ItemValues)
