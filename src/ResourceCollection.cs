@@ -234,7 +234,10 @@ namespace WELVAZA
         }
 
         public bool AddItemValue(ResourceItemValue addedItemValue, bool broadcast = true) {
-          // Throws if the added value's item is null, before the null check below.
+          // A value without an item is rejected before the lookup.
+          if (addedItemValue.Item == null) {
+            return false;
+          }
           List<ResourceItemValue> itemValues = ItemValuesInCollection(addedItemValue.Item.Id);
 
           var existingItemValue = itemValues.Count > 0 ? itemValues[0] : null;
