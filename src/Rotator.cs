@@ -11,7 +11,7 @@ namespace WELVAZA {
         {
             // RotateSpeed is a duration, not a speed: each relative 360° turn takes RotateSpeed
             // seconds, so larger values rotate slower.
-            transform.DORotate(Axis * 360, RotateSpeed, RotateMode.Fast).SetRelative(true).SetLoops(-1).SetEase(Ease.Linear);
+            transform.DORotate(Axis * 360, RotateSpeed, RotateMode.FastBeyond360).SetRelative(true).SetLoops(-1).SetEase(Ease.Linear);
         }
 
         private void OnDisable()
