@@ -61,7 +61,7 @@ namespace WELVAZA
         {
             // The forced-correct button is hidden alongside the pad but not awaited. Only the
             // pad's Hide sets when this coroutine ends.
-            var forceCorrectPhoneTransition = ForceCorrectItemButton.GetComponent<IPhoneTransition>();
+            var forceCorrectPhoneTransition = ForceCorrectItemButton != null ? ForceCorrectItemButton.GetComponent<IPhoneTransition>() : null;
             if (forceCorrectPhoneTransition != null)
             {
                 StartCoroutine(forceCorrectPhoneTransition.Hide(transitionDuration));
