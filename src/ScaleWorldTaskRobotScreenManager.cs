@@ -78,7 +78,10 @@ namespace WELVAZA
         /// </summary>
         public void SetScaleSide(bool isRightSide)
         {
-            _scaleSideRight = isRightSide;
+            if (!_singleDisplay)
+            {
+                _scaleSideRight = isRightSide;
+            }
 
             if (isRightSide)
             {
@@ -96,8 +99,7 @@ namespace WELVAZA
         {
             if (_singleDisplay)
             {
-                // In single mode the roller always shows the side chosen at init or the last side
-                // set.
+                // In single mode the roller always shows the side chosen at init.
                 MulitplicationSingleRoller.SetItems(items[_scaleSideRight ? 2 : 0], items[_scaleSideRight ? 3 : 1]);
             }
             else
