@@ -98,12 +98,11 @@ namespace WELVAZA
 
             /// <summary>
             /// JsonUtility.FromJson cannot produce an array as the top-level type, so this
-            /// constructor cannot fill data; parse the response straight into PlayerList, as
-            /// UpdatePlayersRoutine does.
+            /// constructor reads the response into this PlayerList, as UpdatePlayersRoutine does.
             /// </summary>
             public PlayerList(string json)
             {
-                data = JsonUtility.FromJson<PlayerDetail[]>(json);
+                JsonUtility.FromJsonOverwrite(json, this);
             }
         }
 
