@@ -52,6 +52,7 @@ namespace WELVAZA
                 }
                 _objectPool.Remove(g);
                 g.GetComponent<RectTransform>().localPosition = new Vector2(currectX, 0f);
+                g.transform.localScale = Vector3.one;
                 _displayedObjects.Add(g);
                 if (Colors != null && Colors.Length > 0)
                 {
