@@ -503,8 +503,8 @@ namespace WELVAZA
 
                         int checkDividerAmount = 0;
                         // Counts how many whole packages of size divider fit. Example: order 23,
-                        // divider 4 gives 5 with remainder 3. If divider is 0 the loop never ends.
-                        for (; checkDividerAmount * divider <= orderAmount - divider; checkDividerAmount++) ;
+                        // divider 4 gives 5 with remainder 3. If divider is 0 the loop does not run.
+                        for (; divider > 0 && checkDividerAmount * divider <= orderAmount - divider; checkDividerAmount++) ;
 
                         int checkRemainderAmount = (orderAmount - checkDividerAmount * divider);
 
@@ -513,7 +513,7 @@ namespace WELVAZA
                             // If the order still holds at least one more full round of the
                             // divider, more packages are needed; otherwise only the remainder is
                             // off.
-                            if (orderAmount > divider * surplusPerPackageAmount + divider)
+                            if (orderAmount >= divider * surplusPerPackageAmount + divider)
                             {
                                 divideInstruction = FeedbackDivisionUnderDividerIncorrect;
                             }
