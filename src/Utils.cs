@@ -545,7 +545,7 @@ namespace WELVAZA {
                                     if (foundRecipe) {
                                         foreach(PermanentCollectableItemValue itemval in craftingRecipes.ItemValues)
                                         {
-                                            if(itemAmount.Item.Id == foundRecipe?.Id)
+                                            if(itemval?.Item?.Id == foundRecipe?.Id)
                                             {
                                                 alreadyLearned = false;
                                                 break;  
