@@ -87,7 +87,7 @@ namespace WELVAZA
                 AdaptationNodeStateDictionary conditionNodeStates = new AdaptationNodeStateDictionary();
                 foreach (BaseAdaptationNodeCondition condition in node.AllConditions)
                 {
-                    string conditionNodeId = condition.GetConditionNode()?.Id;
+                    string conditionNodeId = condition?.GetConditionNode()?.Id;
                     if (conditionNodeId != null && _adaptationManager.NodeStates.ContainsKey(conditionNodeId))
                     {
                         conditionNodeStates.Add(conditionNodeId, _adaptationManager.NodeStates[conditionNodeId]);

@@ -42,7 +42,7 @@ namespace WELVAZA
                 AddText("OpenConditions", 12);
                 foreach (BaseAdaptationNodeCondition condition in nodeState.Node.OpenConditions)
                 {
-                    string conditionNodeId = condition.GetConditionNode()?.Id;
+                    string conditionNodeId = condition?.GetConditionNode()?.Id;
                     // The key check uses the stored dictionary while the lookup uses the argument;
                     // both are the same object when called through Init and OnAdaptationUpdate.
                     if (conditionNodeId != null && _conditionNodeStates.ContainsKey(conditionNodeId))
@@ -57,7 +57,7 @@ namespace WELVAZA
                 AddText("CloseConditions", 12);
                 foreach (BaseAdaptationNodeCondition condition in nodeState.Node.CloseConditions)
                 {
-                    string conditionNodeId = condition.GetConditionNode()?.Id;
+                    string conditionNodeId = condition?.GetConditionNode()?.Id;
                     if (conditionNodeId != null && _conditionNodeStates.ContainsKey(conditionNodeId))
                     {
                         AddCondition(condition, conditionNodeStates[condition.GetConditionNode().Id]);
