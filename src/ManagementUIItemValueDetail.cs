@@ -289,7 +289,7 @@ namespace WELVAZA
             TransformationItemAmount[] outputs = itemValue.Item.Transformations?[0]?.TargetItems;
             ItemRarity rarity = null;
             if (outputs != null && outputs.Length > 0) {
-                rarity = (outputs[0].Item as ResourceItem).Rarity;
+                rarity = (outputs[0].Item as ResourceItem)?.Rarity;
             }
 
             ItemNameText.color = (rarity == null ? Color.black : rarity.MainColor);
