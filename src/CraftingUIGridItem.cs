@@ -90,9 +90,8 @@ namespace WELVAZA
             {
                 for (int i = 0; i < RarityIndicators.Length; i++)
                 {
-                    // A null Colors array is not caught here, since null is not equal to 0, and it
-                    // throws below. An empty array falls back to MainColor.
-                    if (rarity.Colors?.Length == 0)
+                    // A null or empty Colors array falls back to MainColor.
+                    if (rarity.Colors == null || rarity.Colors.Length == 0)
                     {
                         RarityIndicators[i].color = rarity.MainColor;
                     }
