@@ -377,6 +377,7 @@ namespace WELVAZA
             LinkedRecipeMaterialsRoot?.SetActive(true);
 
             var trans = recipe.HasTransformationTargetType(typeof(ResourceItem));
+            if (trans == null) return false;
 
             // The craft state depends on the whole source list via HasRequiredItemAmounts. The
             // per-row counts below are for display only. With no inventory this is always false
