@@ -349,7 +349,7 @@ namespace WELVAZA
 
             foreach (var recipe in recipeCollection.ItemValues)
             {
-                if (itemIds.ContainsKey(recipe.Item.Id)) {
+                if (recipe.Item != null && itemIds.ContainsKey(recipe.Item.Id)) {
                     itemIds[recipe.Item.Id].gameObject.SetActive(true);
                     itemIds.Remove(recipe.Item.Id);
                 }

@@ -323,7 +323,7 @@ namespace WELVAZA
                 // check, so it costs no energy.
                 foreach (var recipeValue in recipeValues)
                 {
-                    if (recipeValue.Item.Id == transformation.TargetItems[0].Item.Id)
+                    if (recipeValue.Item != null && recipeValue.Item.Id == transformation.TargetItems[0].Item.Id)
                     {
                         Log(transformation.SourceItems[0].Item?.DisplayName + " on jo opittuna.");
                         return;
