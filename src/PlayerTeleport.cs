@@ -17,6 +17,9 @@ namespace WELVAZA
                 if (player != null)
                 {
                     player.transform.position = TeleportDestination.transform.position;
+                    // The body is moved too, so the next physics step does not pull the player back.
+                    Rigidbody2D rbody = player.GetComponent<Rigidbody2D>();
+                    if (rbody) rbody.position = TeleportDestination.transform.position;
                 }
             }
         }
