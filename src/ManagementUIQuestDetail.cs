@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -126,7 +127,7 @@ namespace WELVAZA {
       }
       
       // Only the first transformation is shown.
-      var transformation = _quest.Transformations[0];
+      var transformation = _quest.Transformations?.FirstOrDefault();
       var inventory = _saveManager?.CurrentPlayerSave?.Inventory;
       var currencies = _saveManager?.CurrentPlayerSave?.Currencies;
 

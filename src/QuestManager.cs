@@ -154,7 +154,7 @@ namespace WELVAZA
       {
         Debug.LogError("No quest with ID " + questId + " found in item database.");
       }
-      var transformation = quest?.Transformations?[0];
+      var transformation = quest?.Transformations?.FirstOrDefault();
 
       if (!transformation || !quest)
       {
