@@ -24,8 +24,8 @@ namespace WELVAZA
 
         public void OnCollectionChanged(string collectionId)
         {
-            // Throws if Start has not run yet, since _quests is still null.
-            if (collectionId == _quests.Id)
+            // Ignored while there is no quest collection, before Start or with no save.
+            if (_quests != null && collectionId == _quests.Id)
             {
                 SetActive();
             }
