@@ -85,10 +85,10 @@ namespace WELVAZA
                 var minValue = x < QuestionGrid.CurrentObjects.Count - questionObjectIndex ? x : QuestionGrid.CurrentObjects.Count - questionObjectIndex;
                 for (var j = 0; j < minValue; j++)
                 {
-                    if (questionObjectIndex >= questionGridObjects.Count) { break; }
+                    if (questionObjectIndex >= questionGridObjects.Count || questionObjectIndex >= answerGridObjects.Count) { break; }
                     questionGridObjects[questionObjectIndex].transform.DOScale(Vector3.zero, 0.1F);
-                    // Answer objects are indexed in parallel with question objects, so the answer
-                    // grid must hold at least as many objects as are moved here.
+                    // Answer objects are indexed in parallel with question objects; the move stops
+                    // when the answer grid is full.
                     answerGridObjects[questionObjectIndex].transform.DOScale(Vector3.one, 0.1F);
                     questionObjectIndex++;
                 }
