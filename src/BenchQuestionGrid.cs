@@ -59,13 +59,13 @@ namespace WELVAZA
 
         /// <summary>
         /// Picks a cell size that fits both axes: rows of 10, or 20 above 50 objects. For 30
-        /// objects that gives 3 divisions along x and 10 along y. Fewer than constrainedPerRow
-        /// objects makes divisibleRows zero and the horizontal size divides by zero.
+        /// objects that gives 3 divisions along x and 10 along y. A partly filled division counts,
+        /// so 17 objects give 2.
         /// </summary>
         void SetSingleObjectSize(int objectAmount)
         {
             int constrainedPerRow = objectAmount > 50 ? 20 : 10;
-            int divisibleRows = objectAmount / constrainedPerRow;
+            int divisibleRows = Mathf.Max(1, (objectAmount + constrainedPerRow - 1) / constrainedPerRow);
             float horizontalSize = _bounds.x - (Grid.padding.horizontal + Grid.spacing.x * (divisibleRows - 1));
             float verticalSize = _bounds.y - (Grid.padding.vertical + Grid.spacing.y * (constrainedPerRow - 1));
 

@@ -47,11 +47,10 @@ namespace WELVAZA {
         }
 
         private void SetSingleObjectSize(int objectAmount) {
-            // 10 robots per constrained line, or 20 above 50 robots; Y is the count of full lines.
-            // 23 robots give X = 10, Y = 2. Fewer than X robots give Y = 0, and then the width
-            // divides by zero.
+            // 10 robots per constrained line, or 20 above 50 robots; Y is the count of lines, a
+            // partly filled one included. 23 robots give X = 10, Y = 3.
             int X = objectAmount > 50 ? 20 : 10;
-            int Y = objectAmount / X;
+            int Y = Mathf.Max(1, (objectAmount + X - 1) / X);
             
             var gridWidth = _bounds.x - (Grid.padding.horizontal + (Grid.spacing.x * (Y - 1)));
             var gridHeight = _bounds.y - (Grid.padding.vertical + (Grid.spacing.y * (X - 1)));
