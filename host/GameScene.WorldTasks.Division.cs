@@ -147,7 +147,8 @@ namespace WELVAZA.Host
 
         /// <summary>
         /// The robot's input for a division type: the operation roots, the flippers under division
-        /// (each press also calls onPress, if given), and the answer button.
+        /// (a press on the last one, the part that the manager waits for, also calls onPress, if
+        /// given), and the answer button.
         /// </summary>
         static (GameObject, T, Button) OperationInput<T>(string name, GameEvent answerEvent, Func<T, UnityAction> onPress, params (string name, string tag)[] flippers) where T : Component
         {
@@ -157,7 +158,7 @@ namespace WELVAZA.Host
                 .Set("DivisionRoot", division);
             foreach (var (f, tag) in flippers)
                 foreach (Button b in Flipper(f, tag, division.transform).GetComponentsInChildren<Button>(true))
-                    if (onPress != null) b.onClick.AddListener(onPress(r));
+                    if (onPress != null && tag == flippers[^1].tag) b.onClick.AddListener(onPress(r));
             return (p, r, AnswerButton(name + "AnswerButton", p.transform, answerEvent: answerEvent));
         }
 
