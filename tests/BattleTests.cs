@@ -75,6 +75,11 @@ namespace WELVAZA.Tests
             Run("click Salama");
             Assert.Equal((0, 0), Energies());
             Assert.Contains("BattleStartText \"YOU WON OMG!", Screen());
+
+            // Started again at once, the battle's virus acts once: the ended battle's turn is gone.
+            bugi.MinDamage = bugi.MaxDamage = 15;
+            Run("click StartBattleButton", "wait 3.5");
+            Assert.Equal(85, Energy("Player"));
         }
     }
 }
