@@ -26,6 +26,7 @@ namespace WELVAZA.Tests
             Assert.Equal(12, Count("Neutraali"));
             Assert.Contains("BoxDistributionAnswerButton [button, disabled]", Screen());
             Flip("Boxes");
+            Assert.Contains("BoxDistributionAnswerButton [button, disabled]", Screen());
             Flip("PerBox", 2);
             Assert.Contains("BoxAnswerText \"12 : <color=#E15E0F>3</color> = <color=#3F94FA>4</color>\"", Screen());
             Assert.Contains("PerBox \"4\"", Screen());
@@ -52,6 +53,7 @@ namespace WELVAZA.Tests
             Assert.Contains("RemainderQuestionText \"14\"", Screen());
             Flip("GroupSize");
             Flip("Groups");
+            Assert.Contains("RemainderAnswerButton [button, disabled]", Screen());
             Flip("Leftover", 3);
             Assert.Equal(2, Count("Jakamatta"));
             Assert.Contains("RemainderAnswerText \"14 : <color=#3F94FA>4</color> = <color=#E15E0F>3</color>, jää <color=#E0D700>2</color>\"", Screen());
