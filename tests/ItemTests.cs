@@ -16,6 +16,12 @@ namespace WELVAZA.Tests
 
         void StartPlayed() => StartGame(Game.Settings.GameSaveTemplates[1]);
 
+        static bool ShopDetailShown()
+        {
+            var shop = UnityEngine.Object.FindObjectOfType<ManagementUIShopItemListing>();
+            return shop.IsDetailDisplayed(shop.ItemDetail);
+        }
+
         [Fact]
         public void E1_TheInventoryShowsThePlayersItemsInThePhoneAndTheManagementTabWithADetail()
         {
@@ -35,6 +41,10 @@ namespace WELVAZA.Tests
             Assert.Contains("InventoryDetailCost \"Buy: 10\\nSell: 5\\n\"", Screen());
             Run("click ManagementCloseButton", "wait 1");
             Assert.DoesNotContain("InventoryDetailName", Screen());
+
+            // A tab pressed as the panel slides away stays on; its button shows the panel again.
+            Run("click CraftingTabButton", "wait 1", "click ManagementCloseButton", "wait 0.45", "click CraftingTabButton", "wait 1", "click CraftingTabButton", "wait 1");
+            Assert.Equal((0f, true), (Game.Management.Lid.localScale.y, Game.Management.Tabs[1].activeSelf));
         }
 
         [Fact]
@@ -83,6 +93,18 @@ namespace WELVAZA.Tests
             Run("input Shop", "wait 1", "click ShopSellTabButton", "wait 1", "click Metalli", "wait 1", "click ShopSellButton", "wait 0.1");
             Assert.Contains("\"Metalli myyty 5 kolikolla.\"", Screen());
             Assert.Contains("CoinDisplayText \"35\"", Screen());
+            Run("wait 1");
+            Assert.True(ShopDetailShown());
+        }
+
+        [Fact]
+        public void AShopValueLeftBySwitchingTabsIsNotShownAgainWhenTheSoldItemsChange()
+        {
+            StartPlayed();
+            Run("input Shop", "wait 1", "click Metalli", "wait 1", "click ShopSellTabButton", "wait 1");
+            OpenApp("Kauppa");
+            Run("click Metalli", "wait 1", "click PhoneBuyButton", "wait 1");
+            Assert.False(ShopDetailShown());
         }
 
         [Fact]
