@@ -7,8 +7,8 @@ using static WELVAZA.Host.Build;
 namespace WELVAZA.Host
 {
     /// <summary>
-    /// The game scene: BuildGame calls one builder per area (later issues add theirs, in their own
-    /// GameScene.*.cs files). The objects that other areas hook into are kept in these fields.
+    /// The game scene: BuildGame calls one builder per area (each in its own GameScene.*.cs file).
+    /// The objects that other areas hook into are kept in these fields.
     /// </summary>
     public static partial class Game
     {
