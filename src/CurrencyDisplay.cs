@@ -31,12 +31,12 @@ namespace WELVAZA
             if (currencyCollection == null)
             {
                 // Return if player save manager not found (e.g. in Opening Scene)
-                PlayerSaveManager playerSaveMALS = Utils.GetPlayerSaveManager();
-                if (playerSaveMALS == null)
+                PlayerSaveManager playerSaveManager = Utils.GetPlayerSaveManager();
+                if (playerSaveManager == null)
                     return;
 
                 // Return if current player save not found (e.g. if game hasn't started yet / player hasn't logged in)
-                PlayerGameSave save = playerSaveMALS.CurrentPlayerSave;
+                PlayerGameSave save = playerSaveManager.CurrentPlayerSave;
                 if (save == null)
                     return;
 

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Globalization;
 using UnityEngine;
-using Utility = UnityEngine.Random;
+using Random = UnityEngine.Random;
 
 namespace WELVAZA
 {

@@ -36,9 +36,9 @@ namespace WELVAZA {
                 // roller.
                 var xItems = _currentTrial.Items[0].Items != null && _currentTrial.Items[0].Items.Length > 0 ? _currentTrial.Items[0].Items : new TrialItem[]{_currentTrial.Items[0]}; 
                 var yItems =_currentTrial.Items[1].Items != null && _currentTrial.Items[1].Items.Length > 0 ? _currentTrial.Items[1].Items : new TrialItem[]{_currentTrial.Items[1]};
-                var zItems = _currentTrial.Items[2]?.Items != null && _currentTrial.Items[2].Items.Length > 0 ? _currentTrial.Items[2].Items : new TrialItem[]{_currentTrial.Items[2]}; 
+                var qItems = _currentTrial.Items[2]?.Items != null && _currentTrial.Items[2].Items.Length > 0 ? _currentTrial.Items[2].Items : new TrialItem[]{_currentTrial.Items[2]}; 
                 
-                _screenManager.InitScreen(xItems, yItems, trial.Content, zItems);
+                _screenManager.InitScreen(xItems, yItems, trial.Content, qItems);
             }
         }
 

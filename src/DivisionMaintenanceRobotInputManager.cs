@@ -25,11 +25,11 @@ namespace WELVAZA
                 _operationType = operationTypeValue.Value;
             }
 
-            bool _operationTypeCasing = _operationType == "multiplication";
+            bool _operationTypeMultiplication = _operationType == "multiplication";
             bool _operationTypeDivision = _operationType == "division";
             bool _operationTypeFraction = _operationType == "fraction";
 
-            MultiplicationRoot.SetActive(_operationTypeCasing);
+            MultiplicationRoot.SetActive(_operationTypeMultiplication);
             DivisionRoot.SetActive(_operationTypeDivision);
             FractionRoot.SetActive(_operationTypeFraction);
         }

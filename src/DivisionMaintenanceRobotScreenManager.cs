@@ -35,11 +35,11 @@ namespace WELVAZA
 		/// </summary>
 		public void InitScreen(TrialItem[] xOptions, TrialItem[] yOptions, string z = "00")
 		{
-			bool _operationTypeCasing = _operationType == "multiplication";
+			bool _operationTypeMultiplication = _operationType == "multiplication";
 			bool _operationTypeDivision = _operationType == "division";
 			bool _operationTypeFraction = _operationType == "fraction";
 
-			MultiplicationRoot.SetActive(_operationTypeCasing);
+			MultiplicationRoot.SetActive(_operationTypeMultiplication);
 			DivisionRoot.SetActive(_operationTypeDivision);
 			FractionRoot.SetActive(_operationTypeFraction);
 
