@@ -75,9 +75,9 @@ namespace WELVAZA {
                 }
             }
 
-            var y = _highestX * _singleCellSize;
-            Sciccors.anchoredPosition = new Vector2(y, Sciccors.anchoredPosition.y);
-            SciccorsBack.anchoredPosition = new Vector2(y, SciccorsBack.anchoredPosition.y);
+            var scissorsX = _highestX * _singleCellSize;
+            Sciccors.anchoredPosition = new Vector2(scissorsX, Sciccors.anchoredPosition.y);
+            SciccorsBack.anchoredPosition = new Vector2(scissorsX, SciccorsBack.anchoredPosition.y);
             
             WallpaperRollOpenPart.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, _highestX * _singleCellSize);
             int.TryParse(_currentTrial.Correct.Items[1].Content, out var holeX);
@@ -93,18 +93,18 @@ namespace WELVAZA {
             WallpaperRollSelectionPart.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, selectedX * _singleCellSize);
             // Scissors move back from the roll end by the chosen length: highest 8 with 3 selected
             // sits at 5 cells.
-            var s = (_highestX - selectedX) * _singleCellSize;
-            Sciccors.anchoredPosition = new Vector2(s, Sciccors.anchoredPosition.y);
-            SciccorsBack.anchoredPosition = new Vector2(s, SciccorsBack.anchoredPosition.y);
+            var scissorsX = (_highestX - selectedX) * _singleCellSize;
+            Sciccors.anchoredPosition = new Vector2(scissorsX, Sciccors.anchoredPosition.y);
+            SciccorsBack.anchoredPosition = new Vector2(scissorsX, SciccorsBack.anchoredPosition.y);
             
-            int.TryParse(y?.Content, out var t);
+            int.TryParse(y?.Content, out var selectedY);
 
-            BottomYSelectionIndicator.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, t * _singleCellSize);
+            BottomYSelectionIndicator.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, selectedY * _singleCellSize);
 
             for (int i = 0; i < _strips.Count; i++) {
-                // A count t above the pool size just shows every strip.
-                _strips[i].gameObject.SetActive(i < t);
-                if (i < t) {
+                // A count selectedY above the pool size just shows every strip.
+                _strips[i].gameObject.SetActive(i < selectedY);
+                if (i < selectedY) {
                     var r = _strips[i].GetComponent<RectTransform>();
                     r.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, _singleCellSize);
                     r.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, HoleDisplay.rect.height);

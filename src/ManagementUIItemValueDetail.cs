@@ -112,24 +112,24 @@ namespace WELVAZA
                 // amount among this transformation's targets. Buying is the reverse: the price is
                 // the currency amount among the sources of a transformation that produces this
                 // item.
-                var buyTrans = item.HasTransformationTarget(MainCurrency);
-                if (buyTrans != null && buyTrans.TargetItems != null)
+                var sellTrans = item.HasTransformationTarget(MainCurrency);
+                if (sellTrans != null && sellTrans.TargetItems != null)
                 {
-                    var buyItemAmount = buyTrans.TargetItems.FirstOrDefault(itemAmount => 
-                            (itemAmount.Item.Id == MainCurrency.Id));
-                    if (buyItemAmount.Item != null)
-                    {
-                        costSell = buyItemAmount.Amount;
-                    }
-                }
-                var sellTrans = item.HasTransformationSource(MainCurrency);
-                if (sellTrans != null && sellTrans.SourceItems != null)
-                {
-                    var sellItemAmount = sellTrans.SourceItems.FirstOrDefault(itemAmount =>
+                    var sellItemAmount = sellTrans.TargetItems.FirstOrDefault(itemAmount => 
                             (itemAmount.Item.Id == MainCurrency.Id));
                     if (sellItemAmount.Item != null)
                     {
-                        costBuy = sellItemAmount.Amount;
+                        costSell = sellItemAmount.Amount;
+                    }
+                }
+                var buyTrans = item.HasTransformationSource(MainCurrency);
+                if (buyTrans != null && buyTrans.SourceItems != null)
+                {
+                    var buyItemAmount = buyTrans.SourceItems.FirstOrDefault(itemAmount =>
+                            (itemAmount.Item.Id == MainCurrency.Id));
+                    if (buyItemAmount.Item != null)
+                    {
+                        costBuy = buyItemAmount.Amount;
                     }
                 }
 
@@ -462,10 +462,10 @@ namespace WELVAZA
 
                             var t = Instantiate(LinkedObjectPrefab, LinkedRecipesRoot.transform);
                             _linkedObjects.Add(t);
-                            var caster = t.GetComponent<ManagementUIItemDetailLinkedItem>();
-                            if(caster != null)
+                            var linkedItem = t.GetComponent<ManagementUIItemDetailLinkedItem>();
+                            if(linkedItem != null)
                             {
-                                caster.Init(recipe, itemValue.Item);
+                                linkedItem.Init(recipe, itemValue.Item);
                                 
                                 // If the player has already learned this recipe, the link stays
                                 // interactable and visible. Otherwise it is greyed out and hidden
@@ -478,7 +478,7 @@ namespace WELVAZA
                                     break;
                                 }
 
-                                var b = caster.GetComponent<Button>();
+                                var b = linkedItem.GetComponent<Button>();
                                 if(b != null)
                                 {
                                     b.interactable = false;

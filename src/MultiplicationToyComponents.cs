@@ -39,10 +39,10 @@ namespace WELVAZA
             // An out-of-range step is ignored instead of clamped: at Multiplier 5 with max 5, +1
             // leaves it at 5.
             Multiplier = newMult <= MultiplierMax && newMult >= MultiplierMin ? newMult : Multiplier;
-            var newTors = Multiplicand + multiplicandChange;
+            var newMultiplicand = Multiplicand + multiplicandChange;
             // Each factor is checked on its own, so one can change while the other's step is
             // rejected.
-            Multiplicand = newTors <= MultiplicandMax && newTors >= MultiplicandMin ? newTors : Multiplicand;
+            Multiplicand = newMultiplicand <= MultiplicandMax && newMultiplicand >= MultiplicandMin ? newMultiplicand : Multiplicand;
             OnToyValueChange.Raise(Multiplier, Multiplicand);
             LayoutRebuilder.MarkLayoutForRebuild(GetComponent<RectTransform>());
         }

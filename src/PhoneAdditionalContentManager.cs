@@ -124,8 +124,8 @@ namespace WELVAZA
         public void OnTrialAnswerRegistered(Trial trial, TrialAnswer answer)
         {
             // The coloring component is optional; with none on this object the call is skipped.
-            var pivClr = GetComponent<TrialFeedbackColoring>();
-            pivClr?.ColorObjects(true);
+            var trialFeedbackColoring = GetComponent<TrialFeedbackColoring>();
+            trialFeedbackColoring?.ColorObjects(true);
         }
 
         public void SetBackgroundColor(Color color)

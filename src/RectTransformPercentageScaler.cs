@@ -28,18 +28,17 @@ namespace WELVAZA
             {
                 _rectTransform = GetComponent<RectTransform>();
             }
-            // selfY holds the width and selfX holds the height. For example, a 1000x800 reference
-            // at 0.75 gives 750x600.
-            float selfY = ScaleInRegardsTo.rect.width * ContentWidth;
-            float selfX = ScaleInRegardsTo.rect.height * ContentHeight;
-            _rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, selfY);
-            _rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, selfX);
+            // For example, a 1000x800 reference at 0.75 gives 750x600.
+            float selfWidth = ScaleInRegardsTo.rect.width * ContentWidth;
+            float selfHeight = ScaleInRegardsTo.rect.height * ContentHeight;
+            _rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, selfWidth);
+            _rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, selfHeight);
 
             // Padding is a fraction of own size. For example, 750 with 0.1 gives 675.
-            float x = selfY - (selfY * HorizontalPadding);
+            float x = selfWidth - (selfWidth * HorizontalPadding);
 
             ContentRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, x);
-            float y = selfX - (selfX * VerticalPadding);
+            float y = selfHeight - (selfHeight * VerticalPadding);
 
             ContentRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, y);
         }

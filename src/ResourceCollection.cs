@@ -176,8 +176,8 @@ namespace WELVAZA
             // additionally check the items being deleted to see if they would make space
             foreach (var deletedItemAmount in deletedItemAmounts)
             {
-                var itemCount = deletedItemAmount.Item.Id;
-                var itemValues = ItemValuesInCollection(itemCount);
+                var itemId = deletedItemAmount.Item.Id;
+                var itemValues = ItemValuesInCollection(itemId);
 
                 var amountToDelete = deletedItemAmount.Amount;
                 for (int i = 0; i < itemValues.Count; i++)

@@ -145,21 +145,21 @@ namespace WELVAZA
 
             // Option labels carry a " kg" suffix, so the match only works if ScaleWorldTaskBox
             // labels use exactly this format, for example "5 kg" against content "5".
-            string everyday = " kg";
+            string weightUnitSuffix = " kg";
             if (currentItems[1] != null)
             {
                 foreach (var swtb in _leftSideWeightOptions)
                 {
                     // Every option is updated, so choosing a new weight also clears the old
                     // highlight.
-                    swtb.SetSelected(swtb.Label.text == (currentItems[1].Content + everyday));
+                    swtb.SetSelected(swtb.Label.text == (currentItems[1].Content + weightUnitSuffix));
                 }
             }
             if (currentItems[3] != null)
             {
                 foreach (var swtb in _rightSideWeightOptions)
                 {
-                    swtb.SetSelected(swtb.Label.text == (currentItems[3].Content + everyday));
+                    swtb.SetSelected(swtb.Label.text == (currentItems[3].Content + weightUnitSuffix));
                 }
             }
         }

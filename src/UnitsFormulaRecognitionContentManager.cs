@@ -28,8 +28,8 @@ namespace WELVAZA
                 // dice.
                 StimulusText.text = "";
                 DiceRoot.SetActive(true);
-                var ntrs = trial.TrialSetting("UseNumberUnitStimulus");
-                bool useDiceUnit = ntrs ? ntrs.BoolValue : false;
+                var numberUnitSetting = trial.TrialSetting("UseNumberUnitStimulus");
+                bool useNumberUnit = numberUnitSetting ? numberUnitSetting.BoolValue : false;
                 foreach (var item1 in trial.Correct.Items)
                 {
 
@@ -46,7 +46,7 @@ namespace WELVAZA
 
                     // The flag passed to the die is the inverse of UseNumberUnitStimulus, which
                     // defaults to false when the setting is absent.
-                    diceA.Init(valA, !useDiceUnit);
+                    diceA.Init(valA, !useNumberUnit);
                 }
                 return;
             }
