@@ -46,7 +46,7 @@ namespace WELVAZA
                 }
 
                 List<Trial> shownTrials = new List<Trial>();
-                List<Trial> learnedTrials = new List<Trial>();
+                List<Trial> unlearnedTrials = new List<Trial>();
                 // Starts at 1 so the division below never divides by zero.
                 int most = 1;
 
@@ -59,12 +59,12 @@ namespace WELVAZA
                     {
                         shownTrials.Add(allTrials[i]);
                         most = data.CorrectAnswerAmount > most ? data.CorrectAnswerAmount : most ;
-                        // Despite the list name, these are trials still below the learn threshold,
-                        // capped at UnlearnedItemsInPool.
+                        // These are trials still below the learn threshold, capped at
+                        // UnlearnedItemsInPool.
                         if (data.CorrectAnswerAmount < LearnThreshold)
                         {
-                            learnedTrials.Add(allTrials[i]);
-                            if (learnedTrials.Count >= UnlearnedItemsInPool)
+                            unlearnedTrials.Add(allTrials[i]);
+                            if (unlearnedTrials.Count >= UnlearnedItemsInPool)
                             {
                                 break;
                             }
@@ -77,14 +77,14 @@ namespace WELVAZA
                 }
 
                 // Tops up the unlearned pool with the next unseen trials in task order.
-                while (learnedTrials.Count < UnlearnedItemsInPool && shownTrials.Count < allTrials.Count)
+                while (unlearnedTrials.Count < UnlearnedItemsInPool && shownTrials.Count < allTrials.Count)
                 {
                     Trial trial = allTrials[shownTrials.Count];
                     shownTrials.Add(trial);
-                    learnedTrials.Add(trial);
+                    unlearnedTrials.Add(trial);
                 }
                 // With NewItemProbability the unlearned pool is used, otherwise all shown trials.
-                List<Trial> activePool = ((Random.Range(0f, 1f) < NewItemProbability) && learnedTrials.Count > 0) ? learnedTrials : shownTrials;
+                List<Trial> activePool = ((Random.Range(0f, 1f) < NewItemProbability) && unlearnedTrials.Count > 0) ? unlearnedTrials : shownTrials;
                 
                 List<float> propabilities = new List<float>();
                 float allProp = 0;
@@ -100,7 +100,7 @@ namespace WELVAZA
                     allProp += propability;
                 }
 
-                string type = (activePool == learnedTrials) ? "NEW" : "OLD";
+                string type = (activePool == unlearnedTrials) ? "NEW" : "OLD";
                 string test = $"Pool: {type} ";
                 for (int i = 0; i < propabilities.Count; i++)
                 {

@@ -518,7 +518,7 @@ namespace WELVAZA {
         public static bool ShopHasAvailableNewItems(int moneyAmount, int level, ResourceItem currency, ResourceCollection shopCollection, PermanentCollectableCollection craftingRecipes) {
             foreach(ResourceItemValue itemVal in shopCollection.ItemValues) {
                 
-                bool alreadyLearned = true;
+                bool notYetLearned = true;
                 bool hasRequiredLevel = true;
                 bool canAfford = true;
 
@@ -547,13 +547,13 @@ namespace WELVAZA {
                                         {
                                             if(itemval?.Item?.Id == foundRecipe?.Id)
                                             {
-                                                alreadyLearned = false;
+                                                notYetLearned = false;
                                                 break;  
                                             }
                                         }
                                     }
                                 }
-                                if(alreadyLearned == false) {
+                                if(notYetLearned == false) {
                                     break; // EXIT THE FOREACH LOOP, WE HAVE ALREADY LEARNER THIS RECIPE
                                 }
                             }
@@ -561,7 +561,7 @@ namespace WELVAZA {
                     }
                     
                 }
-                if(alreadyLearned && hasRequiredLevel && canAfford) {
+                if(notYetLearned && hasRequiredLevel && canAfford) {
                     return true;
                 }
                 
