@@ -198,8 +198,6 @@ namespace WELVAZA
 
             AdaptationNodeStateList stateList = new AdaptationNodeStateList();
 
-            AdaptationNodeStateList list = new AdaptationNodeStateList();
-
             // Every node on the path counts the answer, so a root counts all answers made under
             // it.
             foreach (var node in nodePath)

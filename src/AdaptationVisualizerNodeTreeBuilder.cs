@@ -89,7 +89,6 @@ namespace WELVAZA
         
             // Place children
             _visualizerNode = visualizerNode;
-            AdaptationVisualizerNode thisVisualizerNode = visualizerNode;
             float xWidth = 0;
             for (int i = 0; i < _children.Count; i++)
             {
@@ -98,7 +97,7 @@ namespace WELVAZA
                 // Children go left to right, each centered in its slot, below this node.
                 childTreeRect.transform.localPosition = new Vector3(
                     -newSelfSize.x / 2 + (childSize.x + Padding.x) / 2 + xWidth,
-                    newSelfSize.y / 2 - (thisVisualizerNode.GetComponent<RectTransform>().sizeDelta.y + Padding.y) - (childSize.y + Padding.y) / 2, 0);
+                    newSelfSize.y / 2 - (visualizerNode.GetComponent<RectTransform>().sizeDelta.y + Padding.y) - (childSize.y + Padding.y) / 2, 0);
                 // The line ends at the top of the child's node.
                 AdaptationVisualizerConnectionLine line = CreateLineTo(childTreeRect.transform.localPosition + Vector3.up * (childSize.y / 2 - _children[i].VisualizerNode.GetComponent<RectTransform>().sizeDelta.y / 2), _children[i]._node);
                 _visualizerNode.AddLine(line);

@@ -21,7 +21,7 @@ namespace WELVAZA
 
             // If the content is not an integer, TryParse leaves prod at 0, so the row shows 0 for
             // that factor.
-            bool res = int.TryParse(perf.LatestAnswer.LatestInput.Item.Content, out int prod);
+            int.TryParse(perf.LatestAnswer.LatestInput.Item.Content, out int prod);
             var color = perf.LatestAnswer.Correct ? CorrectColor : IncorrectColor;
 
             // Takes the text after the first ':' of the trial content as the second factor.

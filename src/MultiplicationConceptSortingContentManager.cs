@@ -149,10 +149,9 @@ namespace WELVAZA
             // here.
             foreach (FactoryBox box in _boxes)
             {
-                Component comp = box;
-                comp.GetComponent<WorldTaskObjectMover>().StopFloating();
-                comp.transform.DOKill();
-                comp.GetComponent<RectTransform>().DOKill();
+                box.GetComponent<WorldTaskObjectMover>().StopFloating();
+                box.transform.DOKill();
+                box.GetComponent<RectTransform>().DOKill();
             }
             IncomingConveyor.KillTweens();
             CorrectConveyor.KillTweens();

@@ -51,7 +51,7 @@ namespace WELVAZA
     /// </summary>
     public PermanentCollectableItemValue(PermanentCollectableItemValueData itemValueData, ItemDatabase itemDatabase)
     {
-      _id = (itemValueData != null ? itemValueData.Id : (string)null);
+      _id = (itemValueData != null ? itemValueData.Id : null);
       // A null database yields a null item rather than throwing.
       _item = itemValueData != null ? itemDatabase?.GetPermanentCollectableItem(itemValueData.ItemId) : null;
     }

@@ -129,7 +129,7 @@ namespace WELVAZA {
 
             //Data writing happens only when logging in so let's not overwrite it if new
             if(!ES3.KeyExists(key, TrialDataFileName)) {
-                PlayerTrialData newTrialData = new PlayerTrialData();newTrialData = new PlayerTrialData();
+                PlayerTrialData newTrialData = new PlayerTrialData();
                 ES3.Save(key, newTrialData, TrialDataFileName);
             }
             

@@ -112,7 +112,7 @@ namespace WELVAZA
             // a placeable on the same object.
             var pickUppedObjectGameObject = PickUppableObjects[PickUppableObjects.Count-1];
             
-            var worldDrop = pickUppedObjectGameObject.GetComponent<WorldDrop>() as WorldDrop;
+            var worldDrop = pickUppedObjectGameObject.GetComponent<WorldDrop>();
             if (worldDrop != null && worldDrop.ItemValue != null && worldDrop.ItemValue.Item != null)
             {
                 if (PickUpWorldDropEvent != null)
@@ -127,7 +127,7 @@ namespace WELVAZA
                 return;
             }
             
-            var placeable = pickUppedObjectGameObject.GetComponent<Placeable>() as Placeable;
+            var placeable = pickUppedObjectGameObject.GetComponent<Placeable>();
             if(placeable != null)
             {
                 if (placeable != null && placeable.ItemValue != null && placeable.ItemValue.Item != null)

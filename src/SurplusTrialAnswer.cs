@@ -56,7 +56,7 @@ namespace WELVAZA
             // both.
             MinSurplus = MultiplicationMiniminumSurplus(OrderAmount);
 
-            _z = (TrialItem)ScriptableObject.CreateInstance<TrialItem>();
+            _z = ScriptableObject.CreateInstance<TrialItem>();
         }
 
         public TrialItem GetX()
