@@ -15,7 +15,7 @@ namespace WELVAZA.Tests
             Game.PlayerObject.GetComponent<PlayerTriggerManager>().OnTriggerEnter2D(GameObject.Find(zone).GetComponent<Collider2D>());
 
         [Fact]
-        public void G9_MusicFollowsThePhoneAndEnergy_AZonePlaysItsAmbience_SoundsFollowBuyingCraftingAndLevelling()
+        public void MusicFollowsThePhoneAndEnergy_AZonePlaysItsAmbience_SoundsFollowBuyingCraftingAndLevelling()
         {
             Game.Settings.GameSaveTemplates[1].Energy.CurrentEnergy = 50;
             StartGame(Game.Settings.GameSaveTemplates[1]);

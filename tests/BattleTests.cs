@@ -12,7 +12,7 @@ namespace WELVAZA.Tests
         static (int, int) Energies() => (Energy("Player"), Energy("Enemy"));
 
         [Fact]
-        public void G8_TheBattleStartsAbilitiesHitTheVirusActsCorrectAnswersGiveEnergyAndTheWinShows()
+        public void TheBattleStartsAbilitiesHitTheVirusActsCorrectAnswersGiveEnergyAndTheWinShows()
         {
             StartGame();
             Run("wait 0.1");

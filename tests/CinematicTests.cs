@@ -7,7 +7,7 @@ namespace WELVAZA.Tests
     public class CinematicTests : ServerTest
     {
         [Fact]
-        public void G7_ANewPlayersStartCinematicPlaysItsFramesAndDialogueThenLoadsTheGame()
+        public void ANewPlayersStartCinematicPlaysItsFramesAndDialogueThenLoadsTheGame()
         {
             Load(Game.MainMenu);
             Run("wait 1", "click LogInBackButton");

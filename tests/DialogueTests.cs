@@ -7,7 +7,7 @@ using static WELVAZA.Host.Build;
 namespace WELVAZA.Tests
 {
     /// <summary>
-    /// Talking to characters (G6) and the rules it rests on. Eino offers a
+    /// Talking to characters and the rules it rests on. Eino offers a
     /// choice that leads on to his quest (a flower pot for 20 coins); the teacher stands at (0,-5).
     /// </summary>
     public class DialogueTests : GameSceneTest
@@ -17,7 +17,7 @@ namespace WELVAZA.Tests
         static TransformationItemAmount[] Pot => new[] { new TransformationItemAmount { Item = Game.FlowerPot, Amount = 1 } };
 
         [Fact]
-        public void G6_EinosChoiceLeadsOnToHisQuestWhichCompletesOnceThePotIsHeldAndHisIndicatorAndLineFollow()
+        public void EinosChoiceLeadsOnToHisQuestWhichCompletesOnceThePotIsHeldAndHisIndicatorAndLineFollow()
         {
             StartGame(Game.Settings.GameSaveTemplates[1]);
             Save.Inventory.DeleteItemAmounts(Pot);
@@ -43,7 +43,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void G6_TheTeachersDialogueStartsTheLessonSequenceWhoseFirstLineShowsItsPicture()
+        public void TheTeachersDialogueStartsTheLessonSequenceWhoseFirstLineShowsItsPicture()
         {
             StartGame();
             Run("input Move 0,-1", "wait 2", "input Move 0,0");

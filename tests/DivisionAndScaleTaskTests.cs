@@ -7,7 +7,7 @@ namespace WELVAZA.Tests
 {
     /// <summary>
     /// The world task types DivisionBoxDistribution, DivisionFactoryRemainder, DivisionMaintenance,
-    /// Maintenance, Scale and Surplus (W4): each started from the selector, answered right and
+    /// Maintenance, Scale and Surplus: each started from the selector, answered right and
     /// wrong with the flippers, to the performance window.
     /// </summary>
     public class DivisionAndScaleTaskTests : GameSceneTest

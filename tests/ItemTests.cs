@@ -23,7 +23,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void E1_TheInventoryShowsThePlayersItemsInThePhoneAndTheManagementTabWithADetail()
+        public void TheInventoryShowsThePlayersItemsInThePhoneAndTheManagementTabWithADetail()
         {
             StartPlayed();
             OpenApp("Reppu");
@@ -48,7 +48,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void E2_ARecipeIsBoughtLearnedAndCraftedAndTheCodeRefusesWithoutMaterialOrEnergy()
+        public void ARecipeIsBoughtLearnedAndCraftedAndTheCodeRefusesWithoutMaterialOrEnergy()
         {
             StartPlayed();
             Run("input Shop", "wait 1", "click Työkaluohje", "wait 1", "click ShopBuyButton", "wait 1");
@@ -71,7 +71,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void E3_ItemsAreBoughtAndSoldTheCurrencyDisplayFollowsToZeroAndAtZeroAPurchaseIsRefusedAndARewardReachesTheCoins()
+        public void ItemsAreBoughtAndSoldTheCurrencyDisplayFollowsToZeroAndAtZeroAPurchaseIsRefusedAndARewardReachesTheCoins()
         {
             StartPlayed();
             Assert.Contains("CoinDisplayText \"50\"", Screen());
@@ -108,7 +108,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void E4_AQuestStartsFromTheQuestTabIsCompletedInVilmasDialogueAndShowsAsDoneAfterARestart()
+        public void AQuestStartsFromTheQuestTabIsCompletedInVilmasDialogueAndShowsAsDoneAfterARestart()
         {
             StartPlayed();
             Run("input Quests", "wait 1", "click VilmaQuestItem", "wait 1");
@@ -140,7 +140,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void E5_TheItemAcquiredIndicatorTheExperienceDisplayAndALevelGained()
+        public void TheItemAcquiredIndicatorTheExperienceDisplayAndALevelGained()
         {
             StartPlayed();
             Assert.Contains("LevelText \"0\"", Screen());

@@ -8,7 +8,7 @@ namespace WELVAZA.Tests
     public class NetworkingTests : GameSceneTest
     {
         [Fact]
-        public void M11_TheSaveLoopPutsThePlayerTrialsArePostedAndAFailedPostIsRetried()
+        public void TheSaveLoopPutsThePlayerTrialsArePostedAndAFailedPostIsRetried()
         {
             var server = StartGameLoggedIn();
             string id = PersistentDataManager.Instance.CurrentPlayerGameData.Id;
@@ -33,7 +33,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void M13_AFailedSaveIsLoggedOnTheOnScreenConsole()
+        public void AFailedSaveIsLoggedOnTheOnScreenConsole()
         {
             Game.Settings.ApiUrl = FreeUrl();
             StartGame();

@@ -5,7 +5,7 @@ namespace WELVAZA.Tests
     public class PhoneTests : GameSceneTest
     {
         [Fact]
-        public void P1_ThePhoneOpensFromTheHudAndTheHotKeyAppsOpenHomeAndBackWork()
+        public void ThePhoneOpensFromTheHudAndTheHotKeyAppsOpenHomeAndBackWork()
         {
             StartGame();
             Assert.DoesNotContain("PhoneTitle", Screen());
@@ -27,7 +27,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P10_TheTestAppOpensAChildPageAndClosesIt()
+        public void TheTestAppOpensAChildPageAndClosesIt()
         {
             StartGame();
             OpenApp("Testi");

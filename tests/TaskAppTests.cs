@@ -19,7 +19,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P2_TheTaskAppShowsATrialGradesBothAnswersRecordsThemAndTheNextTrialComes()
+        public void TheTaskAppShowsATrialGradesBothAnswersRecordsThemAndTheNextTrialComes()
         {
             StartGame();
             OpenApp("Tehtävät");
@@ -41,7 +41,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P4_NodeProgressUpdatesAClosedNodeOpensAndTheStatesSurviveARestart()
+        public void NodeProgressUpdatesAClosedNodeOpensAndTheStatesSurviveARestart()
         {
             StartGame();
             OpenApp("Tehtävät");
@@ -56,7 +56,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P5_ACorrectAnswerAddsCurrency()
+        public void ACorrectAnswerAddsCurrency()
         {
             StartGame();
             OpenApp("Tehtävät");
@@ -67,7 +67,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P6_ACommentStartsOnTheAnswerEvent()
+        public void ACommentStartsOnTheAnswerEvent()
         {
             StartGame();
             OpenApp("Tehtävät");
@@ -78,7 +78,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P7_TheDebugWindowListsOpenLeavesTheVisualizerShowsTheCurrentStatesColoursNodesAndShowsDetails()
+        public void TheDebugWindowListsOpenLeavesTheVisualizerShowsTheCurrentStatesColoursNodesAndShowsDetails()
         {
             StartGame();
             Run("click SimulateWrongButton", "click SimulateCorrectButton");
@@ -95,7 +95,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P8_TheSimulatorAnswersTheAdaptationsTrial()
+        public void TheSimulatorAnswersTheAdaptationsTrial()
         {
             StartGame();
             Run("click SimulateCorrectButton", "click SimulateCorrectButton");
@@ -104,7 +104,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P9_TheDeveloperAppsTaskSelectionDecidesWhatThePracticeAppDraws()
+        public void TheDeveloperAppsTaskSelectionDecidesWhatThePracticeAppDraws()
         {
             StartGame();
             OpenApp("Kehittäjä");

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace WELVAZA.Tests
 {
-    /// <summary>Each phone trial type served by the practice app (P3), and the rules the types rest on.</summary>
+    /// <summary>Each phone trial type served by the practice app, and the rules the types rest on.</summary>
     public class TrialTypeTests : GameSceneTest
     {
         /// <summary>Starts the game with only that task enabled in the developer app and opens the practice app on it.</summary>
@@ -37,7 +37,7 @@ namespace WELVAZA.Tests
         [InlineData("MSplusS", "AddendText \"4\"", "3 · 4", "3 · 3", null)]
         [InlineData("SSiXYZ", "FormulaText(Clone) \"3 · 4 = \"", "12", "7", null)]
         [InlineData("WordedChoicePhoneTrialType", "Montako keksiä on yhteensä?", "12", "7", null)]
-        public void P3_AChoiceIsGradedAndAfterAWrongOneOnlyTheRightChoiceEndsTheTrial(string task, string content, string right, string wrong, string line)
+        public void AChoiceIsGradedAndAfterAWrongOneOnlyTheRightChoiceEndsTheTrial(string task, string content, string right, string wrong, string line)
         {
             Serve(task);
             Assert.Contains(content, Screen());
@@ -57,7 +57,7 @@ namespace WELVAZA.Tests
         [Theory]
         [InlineData("MSQi", "Dot [image]", 6, 8, "TrialText \"2 • 3\"")]
         [InlineData("DSQ", "GroupLine", 3, 2, "TrialText \"6 : 2\"")]
-        public void P3_QuantityChoicesArePickedByTheirPlace(string task, string element, int right, int wrong, string content)
+        public void QuantityChoicesArePickedByTheirPlace(string task, string element, int right, int wrong, string content)
         {
             Serve(task);
             string button = task + "ItemButton";
@@ -74,7 +74,7 @@ namespace WELVAZA.Tests
         [Theory]
         [InlineData("FormulaSolutionChoice", "TrialText \"3 · 4 = ?\"", "12", "7")]
         [InlineData("TextChoice", "TrialText \"4 • 2\"", "8", "6")]
-        public void P3_WithoutForcedCorrectAWrongChoiceEndsTheTrial(string task, string content, string right, string wrong)
+        public void WithoutForcedCorrectAWrongChoiceEndsTheTrial(string task, string content, string right, string wrong)
         {
             Serve(task);
             Run("click " + wrong, "wait 3");
@@ -87,7 +87,7 @@ namespace WELVAZA.Tests
         [Theory]
         [InlineData("FormulaCompletion", "FormulaText(Clone) \"3 · 4 = \"", "12")]
         [InlineData("DiceUnitFormulaCompletion", "Die(Clone) [image]\n  Pip [image]\n  Pip [image]\n  Pip [image]\nDie(Clone) [image]", "6")]
-        public void P3_TheNumberPadFillsTheFieldDeletesAndAnswers(string task, string content, string right)
+        public void TheNumberPadFillsTheFieldDeletesAndAnswers(string task, string content, string right)
         {
             Serve(task);
             Assert.Contains(content, Screen());
@@ -104,7 +104,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P3_SSpXYZ_AfterAWrongNumberOnlyTheRightOneCanBePressedAndTheNumberLineShowsBoth()
+        public void SSpXYZ_AfterAWrongNumberOnlyTheRightOneCanBePressedAndTheNumberLineShowsBoth()
         {
             Serve("SSpXYZ");
             Assert.Contains("FormulaText(Clone) \"3 · \"", Screen());
@@ -123,7 +123,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P3_SSpXYZWithSubTrials_EndsOnceAndAWrongAnswerWaitsForTheRightOneAndTheNumberLineShowsTheSubTrialsAnswer()
+        public void SSpXYZWithSubTrials_EndsOnceAndAWrongAnswerWaitsForTheRightOneAndTheNumberLineShowsTheSubTrialsAnswer()
         {
             Serve("SSpXYZ osatehtävin");
             Run("click 3", "click Vastaa", "wait 0.3");
@@ -140,7 +140,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P3_WordedFormulaCompletion_TheAnswerButtonFocusesTheEmptyFieldThenGradesBoth()
+        public void WordedFormulaCompletion_TheAnswerButtonFocusesTheEmptyFieldThenGradesBoth()
         {
             Serve("WordedFormulaCompletion");
             Assert.Contains("StoryText \"Kolmessa laatikossa on kussakin neljä omenaa.", Screen());
@@ -155,7 +155,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void P3_UnitsFormulaRecognition_AFormulaIsChosenForTheDiceThenItsProductTyped()
+        public void UnitsFormulaRecognition_AFormulaIsChosenForTheDiceThenItsProductTyped()
         {
             Serve("UnitsFormulaRecognition");
             Assert.Equal(12, Count(Screen(), "Pip [image]"));

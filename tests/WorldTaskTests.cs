@@ -11,7 +11,7 @@ namespace WELVAZA.Tests
             collection.ItemValues.Where(v => v.Item == item).Sum(v => v.Amount);
 
         [Fact]
-        public void W1_TheGiversSequenceRunsItsUnitsShowsTheScoreAndTheRewardsAndVariablesReachThePlayer()
+        public void TheGiversSequenceRunsItsUnitsShowsTheScoreAndTheRewardsAndVariablesReachThePlayer()
         {
             StartGame();
             Assert.Contains("TaskIndicator \"!\"", Screen());
@@ -41,7 +41,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void W2_AnOpenedNodeForcesTheBenchSequenceAfterATaskAppTrial()
+        public void AnOpenedNodeForcesTheBenchSequenceAfterATaskAppTrial()
         {
             StartGame();
             OpenApp("Tehtävät");
@@ -53,7 +53,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void W3_ABlockingCommentOnAWrongAnswerHoldsTheTrialUntilItEnds()
+        public void ABlockingCommentOnAWrongAnswerHoldsTheTrialUntilItEnds()
         {
             StartGame();
             StartFromSelector("Laatikot");

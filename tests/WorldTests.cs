@@ -20,7 +20,7 @@ namespace WELVAZA.Tests
         void Walk(string direction, float seconds) => Run("input Move " + direction, "wait " + seconds, "input Move 0,0");
 
         [Fact]
-        public void G1_KeysAndTheJoystickMoveThePlayerSlowerWithoutEnergyTheCameraFollowsAndZoomKeepsItsLimits()
+        public void KeysAndTheJoystickMoveThePlayerSlowerWithoutEnergyTheCameraFollowsAndZoomKeepsItsLimits()
         {
             StartGame();
             Assert.Same(PlayerAt, Game.FollowCamera.Follow);
@@ -46,7 +46,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void G2_NearARockATeleportOrACharacterTheRightActionButtonShowsAndInteractDoesIt()
+        public void NearARockATeleportOrACharacterTheRightActionButtonShowsAndInteractDoesIt()
         {
             StartPlayed();
             Assert.DoesNotContain("MainActionButton", Screen());
@@ -64,7 +64,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void G3_HarvestingTheRockDropsMetalThatIsPickedUpAndTheCodeRefusesWithoutAPickaxeOrEnergyOrOnceEmpty()
+        public void HarvestingTheRockDropsMetalThatIsPickedUpAndTheCodeRefusesWithoutAPickaxeOrEnergyOrOnceEmpty()
         {
             StartGame();
             Walk("1,0", 2);
@@ -88,7 +88,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void G4_AnItemIsDroppedADecorationPlacedAndPickedUpAndAPlacedOneComesBackAfterARestart()
+        public void AnItemIsDroppedADecorationPlacedAndPickedUpAndAPlacedOneComesBackAfterARestart()
         {
             StartPlayed();
             OpenApp("Reppu");
@@ -118,7 +118,7 @@ namespace WELVAZA.Tests
         }
 
         [Fact]
-        public void G5_EnergyFallsWithMovementAndActionsRisesWithTrialAnswersAndTheHudShowsIt()
+        public void EnergyFallsWithMovementAndActionsRisesWithTrialAnswersAndTheHudShowsIt()
         {
             StartGame();
             Assert.Contains("EnergyText \"100/100\"", Screen());
