@@ -75,8 +75,8 @@ namespace WELVAZA
 
         public void ChangeInEnergyAmount(int change)
         {
-            // Goes through GainEnergy, so negative changes are ignored rather than subtracted.
-            PlayerActionEnergy.GainEnergy(change);
+            // Goes through ChangeEnergy, so a negative change is subtracted down to zero.
+            PlayerActionEnergy.ChangeEnergy(change);
             BroadcastChange();
         }
     }

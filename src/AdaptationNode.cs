@@ -144,9 +144,10 @@ namespace WELVAZA
             bool closedByCondition = false;
             if (CloseConditions != null && CloseConditions.Length > 0)
             {
-                // Closes only when every close condition holds; one unmet condition keeps it open.
-                // With all entries null or without a state, the node stays closed.
-                closedByCondition = true;
+                // Closes only when every close condition holds; one unmet condition, or one whose
+                // node has no state yet, keeps it open. Null entries are skipped, so with only null
+                // entries the node stays open.
+                closedByCondition = Array.Exists(CloseConditions, condition => condition != null);
                 foreach (var closeCondition in CloseConditions)
                 {
 
@@ -164,6 +165,10 @@ namespace WELVAZA
                         {
                             closedByCondition = false;
                         }
+                    }
+                    else
+                    {
+                        closedByCondition = false;
                     }
                 }
             }

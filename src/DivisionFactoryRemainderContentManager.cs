@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using DG.Tweening;
 using UnityEngine;
 
@@ -37,8 +38,8 @@ namespace WELVAZA {
 
         public void OnAnswerUpdate(TrialItem x, TrialItem y, TrialItem q) {
             // A null remainder item means the remainder roller is untouched, so no robot is
-            // marked.
-            var remainder = q == null ? 0 : int.Parse(q.Content);
+            // marked. The content is read as the manager reads it, so "2.0" gives 2.
+            var remainder = q == null ? 0 : (int)float.Parse(q.Content, CultureInfo.InvariantCulture);
             SetRemainder(remainder);
             
             AnswerGrid.SetAnswerGrid(x,y,q);
@@ -54,7 +55,7 @@ namespace WELVAZA {
             
             int.TryParse(answer?.LatestInput?.Item?.Items?[0].Content, out x);
             int.TryParse(answer?.LatestInput?.Item?.Items?[1].Content, out y);
-            int.TryParse(answer?.LatestInput?.Item?.Items?[2].Content, out q);
+            int.TryParse(answer?.LatestInput?.Item?.Items?[2].Content, NumberStyles.Float, CultureInfo.InvariantCulture, out q);
 
             StartCoroutine(AnswerRoutine(answerNumber, x, y, q, duration, correct));
             

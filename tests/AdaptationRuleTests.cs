@@ -65,7 +65,14 @@ namespace WELVAZA.Tests
             Assert.Equal(4, m.NodeStates[Game.NodeBy2.Id].AnswerAmount);
             Assert.Equal(6, m.NodeStates[Game.AdaptationRoot.Id].AnswerAmount);
 
-            // A node closes only when all its close conditions hold.
+            // A node closes only when all its close conditions hold; one on a node without a state
+            // and null entries leave it open.
+            var unplayed = ScriptableObject.CreateInstance<AdaptationNodeProgressValueCondition>();
+            unplayed.ConditionNode = ScriptableObject.CreateInstance<AdaptationNode>();
+            Game.NodeBy3.CloseConditions = new BaseAdaptationNodeCondition[] { unplayed };
+            Assert.True(m.IsOpen(Game.NodeBy3));
+            Game.NodeBy3.CloseConditions = new BaseAdaptationNodeCondition[] { null };
+            Assert.True(m.IsOpen(Game.NodeBy3));
             var done = ScriptableObject.CreateInstance<AdaptationNodeProgressValueCondition>();
             done.ConditionNode = Game.NodeBy3;
             Game.NodeBy3.CloseConditions = new BaseAdaptationNodeCondition[] { done, Game.NodeBy3.OpenConditions[0] };

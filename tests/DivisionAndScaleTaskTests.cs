@@ -63,7 +63,10 @@ namespace WELVAZA.Tests
             Assert.Equal(12, Count("Neutraali"));
             Run("click HideTrialButton", "wait 1");
             Assert.Contains("RemainderQuestionText \"11\"", Screen());
-            Flip("Leftover");
+            // A remainder written with a decimal part, as the manager reads it, marks as many robots.
+            Game.RemainderTask.Trials[1].Items[2].Items[2].Content = "2.0";
+            Flip("Leftover", 3);
+            Assert.Equal(2, Count("Jakamatta"));
             Run("click RemainderAnswerButton");
             Assert.Equal(Color.red, RobotScreen());
             Run("wait 1", "click HideTrialButton", "wait 1");

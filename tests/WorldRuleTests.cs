@@ -30,7 +30,9 @@ namespace WELVAZA.Tests
             energy.OnTrialAnswerRegistered(ScriptableObject.CreateInstance<Trial>().Set("TrialType", ScriptableObject.CreateInstance<BaseTrialType>()), new TrialAnswer(), true);
             energy.OnTrialAnswerRegistered(Phone(1), null, true);
             energy.ChangeInEnergyAmount(-5);
-            Assert.Equal(8f, Save.Energy.CurrentEnergy);
+            Assert.Equal(3f, Save.Energy.CurrentEnergy);
+            energy.ChangeInEnergyAmount(-5);
+            Assert.Equal(0f, Save.Energy.CurrentEnergy);
             energy.OnTrialAnswerRegistered(Phone(40), new TrialAnswer(), true);
             Assert.Equal(100f, Save.Energy.CurrentEnergy);
         }
